@@ -46,6 +46,8 @@ public static int graphicsSync = 0;
 public static bool densityCatering = true;
 public static bool densityBaggage = true;
 public static bool densityCargo = true;
+public static int densityStatic, densityTraffic, densityATC, densityPax;
+public static bool densityDirector;
 
 /////////////////////////////////////////
 
@@ -255,6 +257,7 @@ public static void readVars() {
           if (ZPlayerPrefs.HasKey("UATC.setup.level"+a.ToString("0")+".levelaircraft")) AirportData[a].LevelAircraft = ZPlayerPrefs.GetInt("UATC.setup.level"+a.ToString("0")+".levelaircraft");
           if (ZPlayerPrefs.HasKey("UATC.setup.level"+a.ToString("0")+".currentmissed")) AirportData[a].CurrentMissed = ZPlayerPrefs.GetInt("UATC.setup.level"+a.ToString("0")+".currentmissed"); 
           if (ZPlayerPrefs.HasKey("UATC.setup.level"+a.ToString("0")+".totalnomissed")) AirportData[a].TotalNoMissed = ZPlayerPrefs.GetInt("UATC.setup.level"+a.ToString("0")+".totalnomissed");   
+          AirportData[a].Clear();
        }
 
 /////////////////////////////////////////

@@ -62,20 +62,20 @@ public class MainMenu : MonoBehaviour
 			Resources.UnloadUnusedAssets();
 			AudioListener.volume = 1f;
 			AudioListener.pause = MainVars.masterVolume == 0;
-			fadeControl.SetControl(fadeEnd, nextScreen);
-			loadingBar.SetControl(dataLoad);
-			wndPurchase.SetControl(windowCheck, purchaseExit, purchaseExit);
-			wndAirport.SetControl(windowCheck, aircraftOpen, airportPlay, airportPurchase);
-			wndAircraft.SetControl(windowCheck, airportOpen, aircraftPurchase);
-			wndSetup.SetControl(windowCheck, resetCheck);
-			wndCorrupted.SetControl(windowCheck);
-			wndReset.SetControl(windowCheck, dataReset);
-			buttonList[0].SetControl(prevScreen);
-			buttonList[1].SetControl(MainVars.showLeaderboard);
-			buttonList[2].SetControl(MainVars.showAchievements);
-			buttonList[3].SetControl(setupOpen);
-			buttonList[4].SetControl(purchaseOpen);
-			buttonList[5].SetControl(airportOpen);
+			fadeControl.SetControl(new MethodCallable(fadeEnd), new MethodCallable(nextScreen));
+			loadingBar.SetControl(new MethodCallable(dataLoad));
+			wndPurchase.SetControl(new MethodCallable(windowCheck), new MethodCallable(purchaseExit), new MethodCallable(purchaseExit));
+			wndAirport.SetControl(new MethodCallable(windowCheck), new MethodCallable(aircraftOpen), new MethodCallable(airportPlay), new MethodCallable(airportPurchase));
+			wndAircraft.SetControl(new MethodCallable(windowCheck), new MethodCallable(airportOpen), new MethodCallable(aircraftPurchase));
+			wndSetup.SetControl(new MethodCallable(windowCheck), new MethodCallable(resetCheck));
+			wndCorrupted.SetControl(new MethodCallable(windowCheck));
+			wndReset.SetControl(new MethodCallable(windowCheck), new MethodCallable(dataReset));
+			buttonList[0].SetControl(new MethodCallable(prevScreen));
+			buttonList[1].SetControl(new MethodCallable(MainVars.showLeaderboard));
+			buttonList[2].SetControl(new MethodCallable(MainVars.showAchievements));
+			buttonList[3].SetControl(new MethodCallable(setupOpen));
+			buttonList[4].SetControl(new MethodCallable(purchaseOpen));
+			buttonList[5].SetControl(new MethodCallable(airportOpen));
 			cashSound = (AudioSource)transform.GetComponent<AudioSource>();
 		}
 		else
@@ -164,7 +164,7 @@ public class MainMenu : MonoBehaviour
 		}
 		else if (func == 2)
 		{
-			wndAircraft.WindowOpen(openAirport: false);
+			wndAircraft.WindowOpen(refreshList: false);
 		}
 	}
 
@@ -175,7 +175,7 @@ public class MainMenu : MonoBehaviour
 
 	public virtual void aircraftOpen()
 	{
-		wndAircraft.WindowOpen(openAirport: true);
+		wndAircraft.WindowOpen(refreshList: true);
 	}
 
 	public virtual void airportPlay()
@@ -251,5 +251,20 @@ public class MainMenu : MonoBehaviour
 
 	public virtual void Main()
 	{
+	}
+
+	private class MethodCallable : Boo.Lang.ICallable
+	{
+		private Delegate method;
+
+		public MethodCallable(Delegate newMethod)
+		{
+			method = newMethod;
+		}
+
+		public object Call(object[] args)
+		{
+			return method.DynamicInvoke(args);
+		}
 	}
 }

@@ -60,9 +60,9 @@ public class ConfigEngine : MonoBehaviour {
 			Application.targetFrameRate = 24;
 			Resources.UnloadUnusedAssets();
 			thisCamera.orthographicSize = (10.65f / Screen.width ) * Screen.height;
-			wndReset.resetData(new CallableAction(resetData));
-			fadeControl.setFunction(new CallableAction(nextScreen));
-			loadingBar.setFunction(new CallableAction(dataLoad));
+			wndReset.SetControl(null, new CallableAction(resetData));
+			fadeControl.SetControl(null, new CallableAction(nextScreen));
+			loadingBar.SetControl(new CallableAction(dataLoad));
 			if (menuButton != null) {
 				menuScript = new MenuButton[menuButton.Length];
 				for (int i = 0; i < menuButton.Length; i ++) menuScript[i] = (MenuButton)menuButton[i].GetComponent("MenuButton");
@@ -115,7 +115,7 @@ public class ConfigEngine : MonoBehaviour {
 		paxSelection[1].setState( MainVars.densityPax  == 1);
 		paxSelection[2].setState( MainVars.densityPax  == 2);
 		paxSelection[3].setState( MainVars.densityPax  == 3);
-		serviceSelection[0].setState( MainVars.densityCattering );
+		serviceSelection[0].setState( MainVars.densityCatering );
 		serviceSelection[1].setState( MainVars.densityBaggage );
 		serviceSelection[2].setState( MainVars.densityCargo );
       AudioListener.pause = (MainVars.masterVolume == 0);
@@ -241,7 +241,7 @@ public class ConfigEngine : MonoBehaviour {
 									MainVars.densityPax = 3;
 									break;
 								case "SRVCattering":
-									MainVars.densityCattering = !MainVars.densityCattering;
+									MainVars.densityCatering = !MainVars.densityCatering;
 									break;
 								case "SRVBaggage":
 									MainVars.densityBaggage = !MainVars.densityBaggage;
