@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -15,8 +18,18 @@ public abstract class GameTest : IDisposable
         Engine.Reset();
         Directory.CreateDirectory(dataPath);
         Application.persistentDataPath = dataPath;
-        foreach (var type in new[] { typeof(MainVars), typeof(StoreManager), typeof(TestVersion) })
-            type.TypeInitializer?.Invoke(null, null);
+        ResetStatics();
+    }
+
+    // The statics' first values (a type initializer does not run again when invoked), put back per test and per relaunch.
+    static readonly (FieldInfo field, object value)[] initial = new[] { typeof(MainVars), typeof(StoreManager), typeof(TestVersion) }
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+        .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToArray();
+
+    protected static void ResetStatics()
+    {
+        foreach (var (field, value) in initial)
+            field.SetValue(null, value is Array a ? a.Clone() : value is IList list ? Activator.CreateInstance(list.GetType()) : value);
     }
 
     public void Dispose()

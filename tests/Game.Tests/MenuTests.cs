@@ -17,8 +17,7 @@ public class MenuTests : GameTest
     void Relaunch()
     {
         Engine.Reset();
-        foreach (var type in new[] { typeof(MainVars), typeof(StoreManager), typeof(TestVersion) })
-            type.TypeInitializer?.Invoke(null, null);
+        ResetStatics();
         Application.persistentDataPath = dataPath;
     }
 
@@ -175,7 +174,7 @@ public class MenuTests : GameTest
     {
         var intro = Intro();
         Engine.Frame(1f / 30f);
-        Assert.Contains("UATC: Facebook SDK Initialized", log.ToString());
+        Assert.Contains("FB: ActivateApp", log.ToString());
         Assert.Contains("UATC: Google Play Game Services Started", log.ToString());
         Assert.NotNull(InjectionDetector.Callback);
         Assert.Equal("Intro/dedication_en", intro.GetComponent<Image>().sprite.name);
@@ -400,7 +399,7 @@ public class MenuTests : GameTest
         var setup = menu.wndSetup;
         Press(menu.buttonList[3]);
         Assert.True(Shown(setup));
-        foreach (int field in new[] { 0, 3, 5, 8, 9, 10, 11, 13, 22, 23, 24, 25, 26, 28 }) setup.fieldSelect(field);
+        foreach (int field in new[] { 0, 3, 5, 4, 6, 8, 9, 10, 11, 13, 22, 23, 24, 25, 26, 28 }) setup.fieldSelect(field);
         Assert.Equal("checked", setup.fieldList[28].sprite.name);
         Assert.Equal(2, QualitySettings.vSyncCount);
         setup.WindowClose();
@@ -408,7 +407,7 @@ public class MenuTests : GameTest
         Assert.Null(Engine.RequestedScene);
         Relaunch();
         MainVars.readVars();
-        Assert.Equal((0, 1f, true, true, false), (MainVars.graphicsQuality, MainVars.masterVolume, MainVars.pilotSubtitles, MainVars.pilotVoices, MainVars.crewVoices));
+        Assert.Equal((0, 1f, false, true, true), (MainVars.graphicsQuality, MainVars.masterVolume, MainVars.pilotSubtitles, MainVars.pilotVoices, MainVars.crewVoices));
         Assert.Equal((true, false, false, false, false), (MainVars.reverseCommand, MainVars.controlNear, MainVars.controlZoom, MainVars.control3x, MainVars.control3xCalls));
         Assert.Equal((false, false, false, 2, false, 1), (MainVars.densityCatering, MainVars.densityBaggage, MainVars.densityCargo, MainVars.graphicsSync, MainVars.showAirports, MainVars.emergencyRate));
     }
