@@ -36,6 +36,18 @@ public class AirportControl : MonoBehaviour
 
 	public RadarWindow wndRadar;
 
+	public DayControl dayControl;
+
+	public RainVars rainVars;
+
+	public FireControl fireControl;
+
+	public WindowView windowView;
+
+	public FadeText fadeText;
+
+	public BonusText bonusText;
+
 	public SceneData sceneData;
 
 	public GateList gates;
@@ -81,6 +93,16 @@ public class AirportControl : MonoBehaviour
 	private int buyGate;
 
 	private int exitFunction;
+
+	private float weatherTime;
+
+	private bool collapse;
+
+	private bool runwayFree;
+
+	private AircraftControl emergency;
+
+	private AircraftControl viewed;
 
 	public AirportControl()
 	{
@@ -168,14 +190,43 @@ public class AirportControl : MonoBehaviour
 				addFlight(nextArrival, parked: false);
 			}
 			permit = true;
+			runwayFree = true;
 			MainVars.trafficStop = false;
+			MainVars.PauseAll = levelData.LevelFail;
 			for (int i = 0; i < aircraft.Count; i++)
 			{
 				if (aircraft[i] != null)
 				{
 					permit = permit && aircraft[i].permitNewAircraft;
+					runwayFree = runwayFree && (aircraft[i] == emergency || aircraft[i].permitNewAircraft && !aircraft[i].onRunway);
 					MainVars.trafficStop = MainVars.trafficStop || aircraft[i].trafficStop;
+					aircraft[i].setEnvironment(dayControl.lightStatus(), dayControl.aircraftLights(), dayControl.smokeColor());
 				}
+			}
+			if (levelData.haveEmergencies)
+			{
+				fireControl.setEnvironment(dayControl.smokeColor());
+				if (!collapse)
+				{
+					MainVars.collapseTime -= Time.deltaTime * (1 + MainVars.emergencyRate);
+					collapse = MainVars.collapseTime <= 0f || TestVersion.forceCollapse;
+				}
+				else if (fireControl.started && runwayFree)
+				{
+					fireControl.clearRunway();
+				}
+			}
+			if (weatherTime > 0f)
+			{
+				weatherTime -= Time.deltaTime;
+				if (weatherTime <= 0f)
+				{
+					setWeather(TestVersion.forceRain ? 1 : (levelData.weatherState > 0 ? 0 : UnityEngine.Random.Range(1, 4)));
+				}
+			}
+			if (viewed == null)
+			{
+				windowView.clear();
 			}
 			for (int i = timetable.Count - 1; i >= 0; i--)
 			{
@@ -199,7 +250,7 @@ public class AirportControl : MonoBehaviour
 			{
 				btAlert[i] = btEnabled[i] && selected.getAlert();
 			}
-			controlMenu.SetMenu(selected == null ? -1 : (int)selected.aircraftStatus, btEnabled, btAlert, isStorm: false, isLocked: false, !MainVars.InputLocked);
+			controlMenu.SetMenu(selected == null ? -1 : (int)selected.aircraftStatus, btEnabled, btAlert, isStorm: levelData.weatherState == 2, isLocked: false, !MainVars.InputLocked);
 			if (selected != null)
 			{
 				wndRadar.setRunway(selected.currentRWY);
@@ -223,7 +274,11 @@ public class AirportControl : MonoBehaviour
 				permit = false;
 				refresh = true;
 				aircraft[i] = load(t, t.ArriveID);
-				aircraft[i].flightStart(0, 0, aptCollapsed: false, isCollapsed: false);
+				aircraft[i].flightStart(0, 0, aptCollapsed: collapse, isCollapsed: collapse && emergency == null);
+				if (aircraft[i].collapsed > 0)
+				{
+					emergency = aircraft[i];
+				}
 				aircraft[i].canLand = false;
 				t.Status = 1;
 			}
@@ -266,7 +321,13 @@ public class AirportControl : MonoBehaviour
 					break;
 				case 15:
 					a.killAll();
-					if (t.Status == 4)
+					if (a == emergency)
+					{
+						emergencyEnd(saved: true);
+						timetable.RemoveAt(i);
+						aircraft.RemoveAt(i);
+					}
+					else if (t.Status == 4)
 					{
 						levelData.AddAircraft(fleetModel[t.ListItem].incomeLand, levelPass: true);
 						if (levelData.LevelAdd)
@@ -285,6 +346,10 @@ public class AirportControl : MonoBehaviour
 					break;
 				case 16:
 					a.killAll();
+					if (a == emergency)
+					{
+						emergencyEnd(saved: false);
+					}
 					levelData.AddMissed();
 					titleBar.setValues(playSound: false);
 					timetable.RemoveAt(i);
@@ -294,8 +359,57 @@ public class AirportControl : MonoBehaviour
 						wndTryAgain.WindowOpen(resumePrice);
 					}
 					break;
+				case 18:
+					fireControl.setRunway(a.currentTrack, a.currentRWY);
+					fireControl.startFire(runwayFree);
+					fadeText.msgStart("emergency", 5f);
+					break;
 			}
 		}
+	}
+
+	private void emergencyEnd(bool saved)
+	{
+		if (saved && fireControl.fireCalled && fireControl.reactionTime < 30f)
+		{
+			levelData.GiveBonus(300f - fireControl.reactionTime * 10f);
+			bonusText.msgStart("bonus");
+			titleBar.setValues(playSound: true);
+		}
+		fireControl.destroyFire();
+		collapse = false;
+		MainVars.collapseTime = UnityEngine.Random.Range(400, 900);
+	}
+
+	public virtual void setWeather(int state)
+	{
+		if (levelData.weatherState == 3)
+		{
+			rainVars.snowStop();
+		}
+		else if (levelData.weatherState > 0)
+		{
+			rainVars.rainStop();
+		}
+		if (state > 0)
+		{
+			rainVars.rainClouds();
+		}
+		if (state == 1 || state == 2)
+		{
+			rainVars.rainPlay();
+		}
+		if (state == 2)
+		{
+			rainVars.thunderPlay();
+		}
+		if (state == 3)
+		{
+			rainVars.snowPlay();
+		}
+		MainVars.isRaining = state == 1 || state == 2;
+		levelData.weatherState = state;
+		weatherTime = UnityEngine.Random.Range(120f, 600f);
 	}
 
 	private TimetableField addFlight(float flightTime, bool parked)
@@ -335,7 +449,9 @@ public class AirportControl : MonoBehaviour
 			s == 8f && !a.canTaxi,
 			s >= 9f && s <= 10f && !a.canAlign,
 			s >= 9f && s <= 12f && !a.canTakeoff,
-			a != null && a.canRwyChange
+			a != null && a.canRwyChange,
+			s == 18f && !fireControl.fireCalled,
+			a != null && a.interiorView.Count > 0
 		};
 	}
 
@@ -375,6 +491,13 @@ public class AirportControl : MonoBehaviour
 				break;
 			case 8:
 				wndRunway.WindowOpen(MainVars.correctString("RUNWAY FOR ", "PISTA PARA ", "PISTA PARA ") + selected.flightCode, selected.currentRWY);
+				break;
+			case 9:
+				fireControl.registerReaction();
+				break;
+			case 10:
+				viewed = selected;
+				windowView.setWindow(selected.PanelType, selected.WindowType, selected.interiorView);
 				break;
 		}
 		refresh = true;
@@ -522,6 +645,7 @@ public class AirportControl : MonoBehaviour
 	public virtual void fadeEnd()
 	{
 		windowCheck();
+		setWeather(TestVersion.forceRain ? 1 : levelData.weatherState);
 	}
 
 	public virtual void nextScreen()

@@ -168,17 +168,17 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, (float length, string method)> clips = new Dictionary<string, (float, string)>();
+        readonly List<(string trigger, float time, string method)> clips = new List<(string, float, string)>();
         readonly List<(float left, string method)> playing = new List<(float, string)>();
 
         public List<string> triggers { get; } = new List<string>();
 
-        public void AddClip(string trigger, float length, string eventMethod) => clips[trigger] = (length, eventMethod);
+        public void AddClip(string trigger, float time, string eventMethod) => clips.Add((trigger, time, eventMethod));
 
         public void SetTrigger(string name)
         {
             triggers.Add(name);
-            if (clips.TryGetValue(name, out var clip)) playing.Add(clip);
+            foreach (var clip in clips) if (clip.trigger == name) playing.Add((clip.time, clip.method));
         }
 
         void Update()

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // An Airport scene played through AirportControl: a small airport of a few waypoints, two gates and a 737 prefab.
-public class AirportControlTests : GameTest
+public partial class AirportControlTests : GameTest
 {
     AirportControl ctl;
     GateControl[] gate;
@@ -161,6 +161,7 @@ public class AirportControlTests : GameTest
         }
         ctl.wndRadar = Window<RadarWindow>("Radar");
         (ctl.wndRadar.runway0, ctl.wndRadar.runway1) = (new GameObject("Rwy0"), new GameObject("Rwy1"));
+        Surroundings(ctl);
         Engine.Frame(0.25f);
     }
 
