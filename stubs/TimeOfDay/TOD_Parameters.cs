@@ -19,8 +19,8 @@ public class TOD_CloudParameters
     public float Coverage;
 }
 
-public enum TOD_CloudQualityType { Low, Medium, High }
+public enum TOD_CloudQualityType { }
 
-public enum TOD_MeshQualityType { Low, Medium, High }
+public enum TOD_MeshQualityType { }
 
-public enum TOD_StarQualityType { Low, Medium, High }
+public enum TOD_StarQualityType { }

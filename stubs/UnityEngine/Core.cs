@@ -55,8 +55,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -92,18 +90,16 @@ namespace UnityEngine
 
         public Component[] GetComponents(Type type) => components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
 
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        public Component[] GetComponentsInChildren(Type type)
         {
-            if (!includeInactive && !activeInHierarchy) return new Component[0];
-            return GetComponents(type).Concat(transform.children.SelectMany(t => t.gameObject.GetComponentsInChildren(type, includeInactive))).ToArray();
+            if (!activeInHierarchy) return new Component[0];
+            return GetComponents(type).Concat(transform.children.SelectMany(t => t.gameObject.GetComponentsInChildren(type))).ToArray();
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-
-        public void SendMessage(string methodName, object value = null)
+        public void SendMessage(string methodName)
         {
             foreach (var b in components.OfType<Behaviour>().ToArray())
-                Engine.Call(b, methodName, value);
+                Engine.Call(b, methodName);
         }
 
         internal override void DestroyNow()
@@ -128,13 +124,9 @@ namespace UnityEngine
 
         public T GetComponent<T>() => owner.GetComponent<T>();
 
-        public Component GetComponent(Type type) => owner.GetComponent(type);
-
         public Component GetComponent(string type) => owner.GetComponent(type);
 
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => owner.GetComponentsInChildren(type, includeInactive);
-
-        public void SendMessage(string methodName, object value = null) => owner.SendMessage(methodName, value);
+        public void SendMessage(string methodName) => owner.SendMessage(methodName);
 
         internal override void DestroyNow()
         {
@@ -227,7 +219,7 @@ namespace UnityEngine
             if (worldPosition != position) rotation = Quaternion.LookRotation(worldPosition - position);
         }
 
-        public void SetParent(Transform newParent, bool worldPositionStays = true)
+        public void SetParent(Transform newParent, bool worldPositionStays)
         {
             Vector3 pos = position;
             Quaternion rot = rotation;

@@ -63,7 +63,7 @@ namespace UnityEngine
 
         static GameObject Root(this GameObject go) => go.transform.parent == null ? go : go.transform.parent.gameObject.Root();
 
-        internal static void Call(Behaviour target, string name, object arg = null)
+        internal static void Call(Behaviour target, string name)
         {
             var key = (target.GetType(), name);
             if (!methods.TryGetValue(key, out var method))
@@ -74,7 +74,7 @@ namespace UnityEngine
                 methods[key] = method;
             }
             if (method == null) return;
-            try { method.Invoke(target, method.GetParameters().Length == 0 ? null : new[] { arg }); }
+            try { method.Invoke(target, method.GetParameters().Length == 0 ? null : new object[] { null }); }
             catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
         }
 
@@ -112,7 +112,6 @@ namespace UnityEngine
     public class AsyncOperation
     {
         public float progress => 1f;
-        public bool isDone => true;
     }
 
     public static class Debug
@@ -152,12 +151,11 @@ namespace UnityEngine
         public static void DeleteKey(string key) => Values.Remove(key);
         public static void DeleteAll() => Values.Clear();
         public static void SetInt(string key, int value) => Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
-        public static void SetFloat(string key, float value) => Values[key] = value.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
         public static void SetString(string key, string value) => Values[key] = value;
-        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) =>
-            Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v : defaultValue;
+        public static int GetInt(string key) => Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : 0;
+        public static float GetFloat(string key) =>
+            Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : 0f;
+        public static string GetString(string key) => Values.TryGetValue(key, out var v) ? v : "";
 
         public static void Save()
         {
