@@ -7,9 +7,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute { }
-
     public class Object
     {
         internal bool destroyed;
@@ -32,8 +29,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null) return (T)Cloner.CopyPlain(original);
+            var source = (GameObject)(Object)original;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject copy = Cloner.CopyTree(source, map);
             Cloner.CopyFields(map);
@@ -288,7 +284,7 @@ namespace UnityEngine
         {
             for (; t != null && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField)) || t.Assembly == typeof(Object).Assembly))
+                    if (!f.IsNotSerialized && (f.IsPublic || t.Assembly == typeof(Object).Assembly))
                         yield return f;
         }
 
@@ -323,13 +319,6 @@ namespace UnityEngine
             if (type.IsValueType || !type.IsSerializable || type.Namespace?.StartsWith("System") == true) return value;
             var clone = Activator.CreateInstance(type);
             CopyInto(value, clone, map);
-            return clone;
-        }
-
-        internal static object CopyPlain(object value)
-        {
-            var clone = Activator.CreateInstance(value.GetType());
-            CopyInto(value, clone, new Dictionary<object, object>());
             return clone;
         }
     }

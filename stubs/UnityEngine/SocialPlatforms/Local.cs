@@ -28,7 +28,7 @@ namespace UnityEngine.SocialPlatforms
 
         readonly Dictionary<string, double> progress = new Dictionary<string, double>();
 
-        public readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
+        readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
 
         public ILocalUser localUser { get; } = new LocalUser();
 
