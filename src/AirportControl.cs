@@ -131,6 +131,7 @@ public class AirportControl : MonoBehaviour
 			}
 			gates.startUp();
 			sceneData.startUp();
+			AircraftWindow.readAircraftSelected(sceneData);
 			for (int i = 0; i < sceneData.aircraftData.Count; i++)
 			{
 				for (int j = 0; j < sceneData.aircraftData[i].liveries.Count; j++)

@@ -94,7 +94,7 @@ public class AircraftWindow : MonoBehaviour {
 			}
 			Texture2D nTexture = ResourceData.texture2DLoad("Airports/Prefab/Titles/Airport"+ MainVars.CurrentAirport.ToString("00"));
 			airportIcon.sprite = Sprite.Create(nTexture, new Rect(0,0, nTexture.width, nTexture.height), new Vector2(0.5f, 0.5f), 100f);
-			readAircraftSelected();
+			readAircraftSelected(aircraftList[MainVars.CurrentAirport]);
 			setAircraft();
 		}
 	}
@@ -335,7 +335,7 @@ public class AircraftWindow : MonoBehaviour {
 		purchaseButton.buttonSet();
 	}
 
-	void readAircraftSelected(){
+	public static void readAircraftSelected(SceneData tScene){
 		bool tBuyed = false;
 		string tFile = "1A20B0C8D1EF0" + (MainVars.CurrentAirport + 1).ToString("00");
 		List<string> tList = new List<string>();
@@ -354,29 +354,29 @@ public class AircraftWindow : MonoBehaviour {
 			tDFile.Close();
 		}
 
-		for(int i = 0; i < aircraftList[MainVars.CurrentAirport].aircraftData.Count; i++){
-			for(int j = 0; j < aircraftList[MainVars.CurrentAirport].aircraftData[i].liveries.Count; j++){
+		for(int i = 0; i < tScene.aircraftData.Count; i++){
+			for(int j = 0; j < tScene.aircraftData[i].liveries.Count; j++){
 				if(tList.Count > 0){
-					tBuyed = StoreManager.isOwn(aircraftList[MainVars.CurrentAirport].aircraftData[i].liveries[j].productID);
-					aircraftList[MainVars.CurrentAirport].aircraftData[i].liveries[j].Selected = false;
-					aircraftList[MainVars.CurrentAirport].aircraftData[i].liveries[j].Buyed = tBuyed;
+					tBuyed = StoreManager.isOwn(tScene.aircraftData[i].liveries[j].productID);
+					tScene.aircraftData[i].liveries[j].Selected = false;
+					tScene.aircraftData[i].liveries[j].Buyed = tBuyed;
 					if(tBuyed){
 						for(int k = 0; k < tList.Count; k++){
-							if(tList[k].CompareTo(aircraftList[MainVars.CurrentAirport].aircraftData[i].liveries[j].productID) == 0){
-								aircraftList[MainVars.CurrentAirport].aircraftData[i].liveries[j].Selected = true;
+							if(tList[k].CompareTo(tScene.aircraftData[i].liveries[j].productID) == 0){
+								tScene.aircraftData[i].liveries[j].Selected = true;
 								break;
 							}
 						}
 					}
-					if(aircraftList[MainVars.CurrentAirport].aircraftData[i].liveries[j].productID.Substring(aircraftList[MainVars.CurrentAirport].aircraftData[i].liveries[j].productID.Length - 2).CompareTo("_0") == 0) aircraftList[MainVars.CurrentAirport].aircraftData[i].liveries[j].Selected = true;
+					if(tScene.aircraftData[i].liveries[j].productID.Substring(tScene.aircraftData[i].liveries[j].productID.Length - 2).CompareTo("_0") == 0) tScene.aircraftData[i].liveries[j].Selected = true;
 				}else{
-					if(aircraftList[MainVars.CurrentAirport].aircraftData[i].liveries[j].productID.Substring(aircraftList[MainVars.CurrentAirport].aircraftData[i].liveries[j].productID.Length - 2).CompareTo("_0") == 0){
-						aircraftList[MainVars.CurrentAirport].aircraftData[i].liveries[j].Buyed = true;
-						aircraftList[MainVars.CurrentAirport].aircraftData[i].liveries[j].Selected = true;
+					if(tScene.aircraftData[i].liveries[j].productID.Substring(tScene.aircraftData[i].liveries[j].productID.Length - 2).CompareTo("_0") == 0){
+						tScene.aircraftData[i].liveries[j].Buyed = true;
+						tScene.aircraftData[i].liveries[j].Selected = true;
 					}else{
-						tBuyed = StoreManager.isOwn(aircraftList[MainVars.CurrentAirport].aircraftData[i].liveries[j].productID);
-						aircraftList[MainVars.CurrentAirport].aircraftData[i].liveries[j].Buyed = tBuyed;
-						aircraftList[MainVars.CurrentAirport].aircraftData[i].liveries[j].Selected = false;
+						tBuyed = StoreManager.isOwn(tScene.aircraftData[i].liveries[j].productID);
+						tScene.aircraftData[i].liveries[j].Buyed = tBuyed;
+						tScene.aircraftData[i].liveries[j].Selected = false;
 					}
 				}
 			}
@@ -455,7 +455,7 @@ public class AircraftWindow : MonoBehaviour {
 		}
 	}
 
-	void recalcIncome(){
+	static void recalcIncome(){
 	}
 
 	GameObject getObjectIn(GameObject mainObj, string objName){

@@ -107,8 +107,11 @@ public partial class AirportControlTests : GameTest
         var fleet = Make<SceneData>("Fleet");
         var model = Make<ModelListData>("B737", fleet.transform);
         (model.aircraftModel, model.meshPath, model.incomeLand) = ("B737", "Aircraft/B737", 50);
-        var livery = Make<AircraftLiveries>("AAL", model.transform);
-        (livery.Selected, livery.IconPath, livery.Textures) = (true, "Icons/AAL", new LiveryTexture[0]);
+        foreach (var (airline, i) in new[] { ("AAL", 0), ("UAL", 1), ("DAL", 2) })
+        {
+            var livery = Make<AircraftLiveries>(airline, model.transform);
+            (livery.productID, livery.IconPath, livery.Textures) = ("b737_" + i, "Icons/" + airline, new LiveryTexture[0]);
+        }
 
         ctl = Make<AirportControl>("Airport");
         (ctl.sceneData, ctl.gates, ctl.StartPoint, ctl.mapPosition) = (fleet, gates, new[] { S }, Make<MapPositionCalc>("Map"));
@@ -228,6 +231,27 @@ public partial class AirportControlTests : GameTest
         Assert.Equal("", Line("Arrivals", 4).Flight.text);
         Until(() => parked.aircraftStatus == 6, 5);
         Assert.True(parked.getAlert());
+    }
+
+    [Fact]
+    public void OnlyTheFreeLiveryAndThoseTickedInTheAircraftWindowFly()
+    {
+        MainVars.readVars();
+        StoreManager.giveItemEnabled("b737_1");
+        StoreManager.giveItemEnabled("b737_2");
+        var menu = MenuTests.Menu();
+        Engine.Run(1.1f);
+        menu.buttonList[5].buttonClick();
+        menu.wndAirport.aircraftOpen();
+        menu.wndAircraft.liveryBoard.dataPos.GetChild(1).GetComponent<LiveryBoardItem>().Checked();
+        menu.wndAircraft.WindowExit();
+        Engine.Reset();
+        Airport(parked: 1, interval: 5);
+        Assert.Equal(new[] { "AAL", "UAL" }, Field<List<AircraftLiveries>>("fleetLivery").Select(l => l.name));
+        Until(() => Planes.Count(a => a != null) >= 3, 300);
+        var flown = Planes.Where(a => a != null).Select(a => a.livery.name)
+            .Concat(ctl.flightBoard.dataPos.Cast<Transform>().Select(r => r.FindChild("Livery").GetComponent<Text>().text));
+        Assert.Subset(new HashSet<string> { "AAL", "UAL" }, flown.ToHashSet());
     }
 
     [Fact]

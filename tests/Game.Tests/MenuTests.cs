@@ -103,7 +103,7 @@ public class MenuTests : GameTest
     }
 
     // The main_menu scene: MainMenu and its windows with their inspector fields wired.
-    static MainMenu Menu()
+    internal static MainMenu Menu()
     {
         for (int a = 0; a < 9; a++) Resources.Register("Airports/Prefab/Airport" + a.ToString("00"), new GameObject("Airport" + a));
         var menu = Make<MainMenu>("MainMenu");
