@@ -104,6 +104,8 @@ public class AirportControl : MonoBehaviour
 
 	private AircraftControl viewed;
 
+	private float dayStart;
+
 	public AirportControl()
 	{
 		parkedAircraft = 1;
@@ -256,6 +258,14 @@ public class AirportControl : MonoBehaviour
 			{
 				wndRadar.setRunway(selected.currentRWY);
 			}
+		}
+		if (MainVars.started && (MainVars.GamePaused || MainVars.PauseAll))
+		{
+			dayControl.ambientStop();
+		}
+		else if (MainVars.started)
+		{
+			dayControl.ambientPlay();
 		}
 	}
 
@@ -497,8 +507,11 @@ public class AirportControl : MonoBehaviour
 				fireControl.registerReaction();
 				break;
 			case 10:
-				viewed = selected;
-				windowView.setWindow(selected.PanelType, selected.WindowType, selected.interiorView);
+				viewed = viewed == selected ? null : selected;
+				if (viewed != null)
+				{
+					windowView.setWindow(selected.PanelType, selected.WindowType, selected.interiorView);
+				}
 				break;
 		}
 		refresh = true;
@@ -558,7 +571,7 @@ public class AirportControl : MonoBehaviour
 
 	private string clock(float seconds)
 	{
-		int minutes = (int)(levelData.dayTime * 60f + seconds / 60f) % 1440;
+		int minutes = (int)Mathf.Repeat(dayStart + seconds * 24f / dayControl.dayTime.DayLengthInMinutes, 1440f) % 1440;
 		return (minutes / 60).ToString("00") + ":" + (minutes % 60).ToString("00");
 	}
 
@@ -647,6 +660,8 @@ public class AirportControl : MonoBehaviour
 	{
 		windowCheck();
 		setWeather(TestVersion.forceRain ? 1 : levelData.weatherState);
+		dayStart = levelData.dayTime * 60f - gameTime * 24f / dayControl.dayTime.DayLengthInMinutes;
+		refresh = true;
 	}
 
 	public virtual void nextScreen()

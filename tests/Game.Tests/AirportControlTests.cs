@@ -102,6 +102,7 @@ public partial class AirportControlTests : GameTest
         ac.doorSpace = 2;
         Make<AircraftStaff>("Tug", Make<Transform>("Tracks", plane.transform)).startWaypoint = new[] { depot };
         Make<Transform>("TractorJoint1", plane.transform);
+        Parts("Cabin", plane.transform, "PanelPoint");
         Parts("MapPlot", plane.transform, "plotGreen", "plotYellow", "plotRed", "plotMark");
         Resources.Register("Aircraft/B737", plane);
         var fleet = Make<SceneData>("Fleet");
@@ -231,6 +232,11 @@ public partial class AirportControlTests : GameTest
         Assert.Equal("", Line("Arrivals", 4).Flight.text);
         Until(() => parked.aircraftStatus == 6, 5);
         Assert.True(parked.getAlert());
+        // a departure whose times did not change keeps its listed time as the level goes on
+        var due = Line("Departures", 1).FlightTime.text;
+        Engine.Run(120, 1f);
+        Select(parked);
+        Assert.Equal(due, Line("Departures", 1).FlightTime.text);
     }
 
     [Fact]
@@ -299,6 +305,7 @@ public partial class AirportControlTests : GameTest
     public void AnArrivalSentAroundLeavesUncountedAndComesBackDelayed()
     {
         Airport(parked: 0, interval: 20);
+        ctl.dayControl.dayTime.DayLengthInMinutes = 720;
         var a = Arrival();
         var flight = Flight(a);
         Select(a);
@@ -309,9 +316,13 @@ public partial class AirportControlTests : GameTest
         Assert.Equal("MISSED", Row(a).FindChild("FlightFlag").FindChild("Text").GetComponent<Text>().text);
         Until(() => a == null, 60);
         Assert.Equal(0, level.TotalAircraft);
-        Until(() => Planes.Any(p => p != null && p.flightCode == flight.ArriveID), 700, 1f);
+        Until(() => flight.Status == 1, 700, 1f);
         Assert.Equal((flight.ArriveID, "DELAYED"), (Line("Arrivals", 1).Flight.text, Line("Arrivals", 1).Status.text));
+        // listed from the HUD clock at the sky's rate: due in 60 s is two minutes on at 720 minutes a day
+        Assert.Equal(Later(ctl.dayControl.hourText.text, 2), Line("Arrivals", 1).FlightTime.text);
     }
+
+    static string Later(string clock, int minutes) => DateTime.ParseExact(clock, "HH:mm", null).AddMinutes(minutes).ToString("HH:mm");
 
     [Fact]
     public void ALockedGateIsBoughtInGameOnlyWithEnoughCoins()
@@ -364,7 +375,7 @@ public partial class AirportControlTests : GameTest
         Assert.Equal((5, false, "5/5"), (level.CurrentMissed, level.LevelFail, ctl.titleBar.missedText[0].text));
         Assert.True(parked[0] == null);
         Crash(parked[1]);
-        Assert.True(level.LevelFail && Shown(ctl.wndTryAgain));
+        Assert.True(level.LevelFail && Shown(ctl.wndTryAgain) && !ctl.dayControl.dayAmbient.isPlaying);
         Assert.Equal("$200", ctl.wndTryAgain.priceText.text);
         ctl.wndTryAgain.WindowResume();
         Assert.True(level.LevelFail && Shown(ctl.wndTryAgain));
@@ -385,15 +396,21 @@ public partial class AirportControlTests : GameTest
         Airport(parked: 0, interval: 2);
         var a = Arrival();
         Engine.Run(1.1f, 0.25f);
+        var (day, night) = (ctl.dayControl.dayAmbient, ctl.dayControl.nightAmbient);
+        Assert.True(day.isPlaying && !night.isPlaying);
         ctl.buttonList[0].buttonClick();
         Assert.True(MainVars.GamePaused && Shown(ctl.wndPause));
         var at = a.transform.position;
         Engine.Run(5, 0.25f);
         Assert.Equal(at, a.transform.position);
+        Assert.False(day.isPlaying || night.isPlaying);
         ctl.wndPause.WindowClose();
         Engine.Run(1, 0.25f);
         Assert.False(MainVars.GamePaused);
         Assert.NotEqual(at, a.transform.position);
+        ctl.dayControl.dayManager.Cycle.Hour = 18.6f;
+        Engine.Frame(0.25f);
+        Assert.True(night.isPlaying && !day.isPlaying);
         level.TotalAircraft = 7;
         ctl.buttonList[0].buttonClick();
         ctl.wndPause.WindowExit();

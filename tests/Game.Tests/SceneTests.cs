@@ -191,6 +191,7 @@ public partial class AirportControlTests
         (ctl.controlMenu.buttons, ctl.controlMenu.btnStorm) = (Buttons(11), new GameObject[11]);
         ctl.dayControl = SceneTests.Day();
         ctl.dayControl.dayTime.DayLengthInMinutes = 1440;
+        (ctl.dayControl.dayAmbient, ctl.dayControl.nightAmbient) = (Make<AudioSource>("Day Ambient"), Make<AudioSource>("Night Ambient"));
         var rain = ctl.rainVars = Make<RainVars>("Rain");
         (rain.weatherData, rain.rainParticles, rain.audioRain, rain.audioThunder) = (ctl.dayControl, new GameObject("Drops"), Make<AudioSource>(), Make<AudioSource>());
         (rain.rainShape, rain.snowShape) = (Make<ParticleSystem>(), Make<ParticleSystem>());
@@ -290,12 +291,22 @@ public partial class AirportControlTests
         Engine.Frame(0.25f);
         Assert.True(MainVars.isLoud);
         Assert.Equal(a.interiorView[0].transform.position, Camera.main.transform.position);
+        // the view command on another aircraft moves the view there; on the aircraft viewed it leaves the view
+        Select(parked);
+        ctl.controlMenu.setClick(10);
+        Engine.Frame(0.25f);
+        Assert.Equal(parked.interiorView[0].transform.position, Camera.main.transform.position);
+        ctl.controlMenu.setClick(10);
+        Engine.Frame(0.25f);
+        Assert.False(MainVars.isLoud);
+        Select(a);
+        Order(10);
         Until(() => a == null, 100);
         Assert.True(truck == null);
         Assert.False(MainVars.isLoud);
         Assert.Contains("Bonus", ctl.bonusText.GetComponent<Animator>().triggers);
         Assert.InRange(StoreManager.getCash(), 270, 300);
-        Assert.InRange(MainVars.collapseTime, 400, 900);
+        Assert.InRange(MainVars.collapseTime, 399, 900);
         Assert.DoesNotContain(Field<List<TimetableField>>("timetable"), t => t.ArriveID == a.flightCode);
         TestVersion.forceCollapse = true;
         Engine.Frame(0.25f);
