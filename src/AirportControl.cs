@@ -186,16 +186,17 @@ public class AirportControl : MonoBehaviour
 	{
 		if (MainVars.started && !MainVars.GamePaused)
 		{
-			gameTime += Time.deltaTime;
+			MainVars.PauseAll = levelData.LevelFail;
+			float deltaTime = MainVars.PauseAll ? 0f : Time.deltaTime;
+			gameTime += deltaTime;
 			while (nextArrival <= gameTime + arrivalInterval * 2f)
 			{
 				nextArrival += arrivalInterval;
 				addFlight(nextArrival, parked: false);
 			}
-			permit = true;
+			permit = !MainVars.PauseAll;
 			runwayFree = true;
 			MainVars.trafficStop = false;
-			MainVars.PauseAll = levelData.LevelFail;
 			for (int i = 0; i < aircraft.Count; i++)
 			{
 				if (aircraft[i] != null)
@@ -211,7 +212,7 @@ public class AirportControl : MonoBehaviour
 				fireControl.setEnvironment(dayControl.smokeColor());
 				if (!collapse)
 				{
-					MainVars.collapseTime -= Time.deltaTime * (1 + MainVars.emergencyRate);
+					MainVars.collapseTime -= deltaTime * (1 + MainVars.emergencyRate);
 					collapse = MainVars.collapseTime <= 0f || TestVersion.forceCollapse;
 				}
 				else if (fireControl.started && runwayFree)
@@ -221,7 +222,7 @@ public class AirportControl : MonoBehaviour
 			}
 			if (weatherTime > 0f)
 			{
-				weatherTime -= Time.deltaTime;
+				weatherTime -= deltaTime;
 				if (weatherTime <= 0f)
 				{
 					setWeather(TestVersion.forceRain ? 1 : (levelData.weatherState > 0 ? 0 : UnityEngine.Random.Range(1, 4)));

@@ -368,6 +368,7 @@ public partial class AirportControlTests : GameTest
     {
         StoreManager.giveItemEnabled("gate_1_4");
         Airport(parked: 2, interval: 5, levelNo: 2);
+        ctl.dayControl.dayTime.DayLengthInMinutes = 144;
         level.CurrentMissed = 4;
         Until(() => Planes.Count(a => a != null && a.aircraftStatus >= 5 && a.listShow) == 2, 10);
         var parked = Planes.Where(a => a != null && a.aircraftStatus >= 5).ToArray();
@@ -376,12 +377,22 @@ public partial class AirportControlTests : GameTest
         Assert.True(parked[0] == null);
         Crash(parked[1]);
         Assert.True(level.LevelFail && Shown(ctl.wndTryAgain) && !ctl.dayControl.dayAmbient.isPlaying);
+        // the airport stands still in the window: no time, flight, delay or listed time moves on
+        var flights = Field<List<TimetableField>>("timetable");
+        var waiting = flights.Where(t => !t.IsDelayed && t.Status < 3).OrderBy(t => t.ArriveTime).First();
+        var line = Enumerable.Range(1, 9).Select(n => Line("Arrivals", n)).First(l => l.Flight.text == waiting.ArriveID);
+        var (time, count, listed, due) = (Field<float>("gameTime"), flights.Count, line.FlightTime.text, waiting.ArriveTime);
+        Engine.Run(60, 0.25f);
+        Assert.Equal((time, count, false, listed), (Field<float>("gameTime"), flights.Count, waiting.IsDelayed, line.FlightTime.text));
         Assert.Equal("$200", ctl.wndTryAgain.priceText.text);
         ctl.wndTryAgain.WindowResume();
         Assert.True(level.LevelFail && Shown(ctl.wndTryAgain));
         StoreManager.giveItem("currency_coins", 300);
         ctl.wndTryAgain.WindowResume();
         Assert.True(!level.LevelFail && !Shown(ctl.wndTryAgain) && StoreManager.getCash() == 100);
+        // the clock runs again and the flight comes due at its listed hour (a minute either way for the HUD's once-a-second update)
+        Until(() => Field<float>("gameTime") >= due, 120);
+        Assert.Contains(listed, new[] { -1, 0, 1 }.Select(m => Later(ctl.dayControl.hourText.text, m)));
         Crash(Arrival());
         Assert.True(level.LevelFail && Shown(ctl.wndTryAgain));
         if (reload) ctl.wndTryAgain.WindowReload(); else ctl.wndTryAgain.WindowExit();
