@@ -1301,7 +1301,7 @@ public class AircraftControl : MonoBehaviour
                 aircraftStatus = 2;
                 break;
             case "TAXI":
-                staff[7].wagonDisable();
+                if(staff[7]!=null) staff[7].wagonDisable();
                 break;
             case "WTAKEOFF":
                 if(aircraftStatus<10) aircraftStatus = 10;
@@ -1734,8 +1734,8 @@ public class AircraftControl : MonoBehaviour
                 case 2: if(landingMapPath!=string.Empty) newTexture = ResourceData.textureLoad(landingMapPath); break;
             }
             for(int t=0;t<mainMaterials.Count;t++) if(mainMaterials[t]!=null) mainMaterials[t].materials[livery.Textures[t].materialIndex].SetTexture("_LightMap",newTexture);
-            landingShadow.SetActive(aLights);
-            taxiShadow.SetActive(aLights);
+            if(landingShadow!=null) landingShadow.SetActive(aLights);
+            if(taxiShadow!=null) taxiShadow.SetActive(aLights);
             lastLights = lightIndex;
         }
     }

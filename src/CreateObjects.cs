@@ -56,7 +56,7 @@ public class CreateObjects : MonoBehaviour
 				}
 				num2 += objectDistance;
 			}
-			Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("Total of Random Objects: ", num.ToString("0")));
+			Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("Total of Random Objects: ", (num - 1).ToString("0")));
 		}
 	}
 

@@ -227,9 +227,9 @@ public virtual long  readDWord()
             int bSB = readUnsignedByte();
             int bMS = readUnsignedByte();
             if(endian==1)
-            tVal=(bLB<<24)|(bHB<<16)|(bSB<<8)|(bMS);
+            tVal=((long)bLB<<24)|(bHB<<16)|(bSB<<8)|(bMS);
             else
-            tVal=bLB|(bHB<<8)|(bSB<<16)|(bMS<<24);
+            tVal=bLB|(bHB<<8)|(bSB<<16)|((long)bMS<<24);
             if(signed){
             if(((tVal&0x80000000)==0x80000000))
             tVal=(int)-(4294967296-tVal);

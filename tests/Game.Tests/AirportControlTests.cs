@@ -263,8 +263,8 @@ public partial class AirportControlTests : GameTest
     [Fact]
     public void AnArrivalLandsTakesAGateIsServicedPushedBackAndLeavesCountedWithItsCoins()
     {
-        Airport(parked: 0, interval: 20);
-        level.LevelAircraft = 2;
+        Airport(parked: 0, interval: 20, levelNo: 4);
+        level.LevelAircraft = 11;
         var a = Arrival();
         Select(a);
         Assert.True(a.transform.FindChild("MapPlot").FindChild("plotMark").gameObject.activeSelf);
@@ -296,9 +296,10 @@ public partial class AirportControlTests : GameTest
         Order(6, alert: true);
         Order(7, alert: true);
         Until(() => a == null, 120);
-        Assert.Equal((1, 2, 350f, "350"), (level.TotalAircraft, level.CurrentLevel, StoreManager.getCash(), ctl.titleBar.coinsText[0].text));
+        Assert.Equal((1, 5, 350f, "350"), (level.TotalAircraft, level.CurrentLevel, StoreManager.getCash(), ctl.titleBar.coinsText[0].text));
         Assert.Contains("Start", ctl.levelPass.GetComponent<Animator>().triggers);
-        Assert.Equal((6, false), (level.MaxAircraft, level.LevelAdd));
+        Assert.Equal("Menus/Shields/Level0", ctl.levelPass.levelImage.sprite.name);
+        Assert.Equal((15, false), (level.MaxAircraft, level.LevelAdd));
     }
 
     [Fact]
@@ -422,6 +423,9 @@ public partial class AirportControlTests : GameTest
         ctl.dayControl.dayManager.Cycle.Hour = 18.6f;
         Engine.Frame(0.25f);
         Assert.True(night.isPlaying && !day.isPlaying);
+        // an aircraft model with no lights of its own (no Illumination) as the aircraft lights come on
+        Until(() => ctl.dayControl.aircraftLights(), 10);
+        Assert.True(a != null);
         level.TotalAircraft = 7;
         ctl.buttonList[0].buttonClick();
         ctl.wndPause.WindowExit();
@@ -461,6 +465,11 @@ public partial class AirportControlTests : GameTest
         (a.aircraftStatus, a.landingType, a.currentRWY, a.currentTrack) = (status, landingType, 1, 1);
         var chosen = typeof(AircraftControl).GetMethod("getNext", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(a, new object[] { point });
         Assert.Same(next < 0 ? null : point.Next[next], chosen);
+        if (function != "TAXI") return;
+        // an aircraft with no tug (a helicopter) passes the TAXI point
+        typeof(AircraftControl).GetField("currentWaypoint", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(a, point);
+        typeof(AircraftControl).GetMethod("setFunction", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(a, null);
+        Assert.Equal(status, a.aircraftStatus);
     }
 
     [Fact]

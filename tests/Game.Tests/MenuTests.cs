@@ -231,10 +231,21 @@ public class MenuTests : GameTest
         Assert.Equal((1, 1, true, 1, false), (MainVars.SavedAirport, MainVars.CurrentAirport, MainVars.reverseCommand, MainVars.graphicsQuality, MainVars.pilotVoices));
         Assert.Equal(1234, StoreManager.getCash());
         Assert.True(StoreManager.isOwn("b737_1") && StoreManager.isOwn("airport_1") && !StoreManager.isOwn("b737_2"));
+        // a double word with its top bit set reads back unsigned, either byte order
+        file = new BinaryFile("dword");
+        foreach (int endian in new[] { 1, 2 })
+        {
+            file.setEndian(endian);
+            file.setPos(0);
+            file.writeDWord(0xFEDCBA98);
+            file.setPos(0);
+            Assert.Equal(0xFEDCBA98L, file.readDWord());
+        }
+        file.Close();
     }
 
     [Fact]
-    public void MainMenuShowsCoinsLogsInOpensTheBoardsAndTheCorruptedWindow()
+    public void MainMenuShowsCoinsLogsInOpensTheBoardsAndTheCorruptedWindowAndGoesBack()
     {
         Seed(() => StoreManager.giveItem("currency_coins", 2500));
         var menu = Boot();
@@ -253,6 +264,12 @@ public class MenuTests : GameTest
         Relaunch();
         menu = Boot();
         Assert.True(Shown(menu.wndCorrupted));
+        // the back button logs out and goes back to the intro
+        menu.wndCorrupted.WindowClose();
+        Press(menu.buttonList[0]);
+        Engine.Run(1.1f);
+        Assert.Equal("intro_message", Engine.RequestedScene);
+        Assert.Null(InjectionDetector.Callback);
     }
 
     [Fact]

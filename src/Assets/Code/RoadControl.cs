@@ -120,8 +120,8 @@ public class RoadControl : MonoBehaviour
 		if (trackPoints.Length > 0)
 		{
 			int carIndex = carList.Count;
-			int carI = UnityEngine.Random.Range(0, carObjects.Length + 1);
-			int targetI = UnityEngine.Random.Range(0, trackPoints.Length + 1);
+			int carI = UnityEngine.Random.Range(0, carObjects.Length);
+			int targetI = UnityEngine.Random.Range(0, trackPoints.Length);
 			if (carI >= carObjects.Length)
 			{
 				carI = carObjects.Length - 1;

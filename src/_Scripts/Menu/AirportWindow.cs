@@ -165,7 +165,7 @@ public class AirportWindow : MonoBehaviour
         float tProg = 0;
 
         float tIndex = airData.CurrentLevel;
-        float tSpr = tIndex/10;
+        float tSpr = Mathf.Floor(tIndex/10);
         if (tSpr > 9) tSpr = 9;
         Texture2D tShield = ResourceData.texture2DLoad("Menus/Shields/Level" + tSpr.ToString("0"));
 		unloadAirport();

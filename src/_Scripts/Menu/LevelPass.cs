@@ -30,7 +30,7 @@ public class LevelPass : MonoBehaviour {
     void setShield (int tIndex)
     {
         float tVal = (float)tIndex;
-        float tSpr = tVal / 10;
+        float tSpr = Mathf.Floor(tVal / 10);
         if (tSpr > 9) tSpr = 9;
 
         Texture2D tTex = ResourceData.texture2DLoad("Menus/Shields/Level" + tSpr.ToString("0"));

@@ -60,7 +60,7 @@ public class TitleBar : MonoBehaviour {
 			scaleYellow.localScale = new Vector3(xYellow, 1, 1);
 			if (lData.CurrentLevel != this.lastLevel && levelImage != null) {
 				this.lastLevel = lData.CurrentLevel;
-				float aux = this.lastLevel / 10;
+				float aux = Mathf.Floor(this.lastLevel / 10);
 				if (aux > 9) aux = 9;
 				Texture2D myTexture = ResourceData.texture2DLoad("Menus/Shields/Level" + aux.ToString("0"));
 				levelImage.sprite = Sprite.Create(myTexture, new Rect(0, 0, myTexture.width, myTexture.height), new Vector2(0.5f, 0.5f), 100f);

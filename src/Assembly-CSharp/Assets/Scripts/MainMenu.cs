@@ -135,6 +135,7 @@ public class MainMenu : MonoBehaviour
 			async = SceneManager.LoadSceneAsync("Airport" + MainVars.CurrentAirport.ToString("00"));
 			loadingBar.Open();
 		}
+		else SceneManager.LoadScene("intro_message");
 	}
 
 	public virtual void fadeEnd()

@@ -57,7 +57,7 @@ public class ResourceData : MonoBehaviour
 
     public static Vector2 getPeopleCloth()
     {
-        return getPeopleCloth(UnityEngine.Random.Range(0, 9));
+        return getPeopleCloth(UnityEngine.Random.Range(0, 10));
     }
 
     public static Vector2 getPeopleCloth(int tIndex)
