@@ -170,7 +170,7 @@ public class AircraftControl : MonoBehaviour
             else if(!MainVars.GamePaused && !(MainVars.PauseAll) && currentWaypoint!=null && !noseCrash && !crashed)
             {
                 float deltaTime = Time.deltaTime;
-                float fSpeed = 0, tQuaternion = 0;
+                float fSpeed = 0, targetBank = 0;
                 float value = (isWaiting && canWait) || (applyBrakes && objPos.speed<=2.5f) ? 1 : 0;
                 if(!(brakePressure>=value)) // brake up
                 {
@@ -224,10 +224,10 @@ public class AircraftControl : MonoBehaviour
                                 float trackAngExit = 0;
                                 if(nextPoint.isInverted) trackAngExit = calcAbsoluteAng(new Vector3(oPosition.x,0,oPosition.z),new Vector3(nPosition.x,0,nPosition.z));
                                 else trackAngExit = calcAbsoluteAng(new Vector3(nPosition.x,0,nPosition.z),new Vector3(oPosition.x,0,oPosition.z));
-                                tQuaternion = trackAng - trackAngExit;
-                                if(!(tQuaternion<=180)) tQuaternion-=360;
-                                if(!(tQuaternion>=-180)) tQuaternion+=360;
-                                tQuaternion*=30;
+                                targetBank = trackAng - trackAngExit;
+                                if(!(targetBank<=180)) targetBank-=360;
+                                if(!(targetBank>=-180)) targetBank+=360;
+                                targetBank*=30;
                                 trackAng = trackAngExit;
                             }
                         }
@@ -310,7 +310,7 @@ public class AircraftControl : MonoBehaviour
                                 {
                                     gSpeed = 0;
                                     pitch = 0;
-                                    tQuaternion = 0;
+                                    targetBank = 0;
                                 }
                                 // Lift Adjust //
                                 if(!(gSpeed<=0.4f)) gSpeed = 0.4f;
@@ -319,8 +319,8 @@ public class AircraftControl : MonoBehaviour
                                 // Stab Adjust //
                                 if(!(heliPitch<=pitch)) heliPitch-=(heliPitch-pitch)*deltaTime;
                                 if(!(heliPitch>=pitch)) heliPitch+=(pitch-heliPitch)*deltaTime;
-                                if(!(heliBank<=tQuaternion)) heliBank-=(heliBank-tQuaternion)*deltaTime;
-                                if(!(heliBank>=tQuaternion)) heliBank+=(tQuaternion-heliBank)*deltaTime;
+                                if(!(heliBank<=targetBank)) heliBank-=(heliBank-targetBank)*deltaTime;
+                                if(!(heliBank>=targetBank)) heliBank+=(targetBank-heliBank)*deltaTime;
                                 // check fixed values //
                                 if(!(heliPitch<=10)) heliPitch = 10;
                                 if(!(heliPitch>=0)) heliPitch = 0;
@@ -388,12 +388,12 @@ public class AircraftControl : MonoBehaviour
                                 if(Mathf.Abs(heliPitch)>0.01f || Mathf.Abs(heliBank)>0.01f || taxiAlt>0.01f)
                                 {
                                     pitch = 0;
-                                    tQuaternion = 0;
+                                    targetBank = 0;
                                     // Stab Adjust //
                                     if(!(heliPitch<=pitch)) heliPitch-=(heliPitch-pitch)*deltaTime;
                                     if(!(heliPitch>=pitch)) heliPitch+=(pitch-heliPitch)*deltaTime;
-                                    if(!(heliBank<=tQuaternion)) heliBank-=(heliBank-tQuaternion)*deltaTime;
-                                    if(!(heliBank>=tQuaternion)) heliBank+=(tQuaternion-heliBank)*deltaTime;
+                                    if(!(heliBank<=targetBank)) heliBank-=(heliBank-targetBank)*deltaTime;
+                                    if(!(heliBank>=targetBank)) heliBank+=(targetBank-heliBank)*deltaTime;
                                     // check fixed values //
                                     if(!(heliPitch<=10)) heliPitch = 10;
                                     if(!(heliPitch>=0)) heliPitch = 0;
@@ -432,12 +432,12 @@ public class AircraftControl : MonoBehaviour
                             if(Mathf.Abs(heliPitch)>0.01f || Mathf.Abs(heliBank)>0.01f || taxiAlt>0.01f)
                             {
                                 pitch = 0;
-                                tQuaternion = 0;
+                                targetBank = 0;
                                 // Stab Adjust //
                                 if(!(heliPitch<=pitch)) heliPitch-=(heliPitch-pitch)*deltaTime;
                                 if(!(heliPitch>=pitch)) heliPitch+=(pitch-heliPitch)*deltaTime;
-                                if(!(heliBank<=tQuaternion)) heliBank-=(heliBank-tQuaternion)*deltaTime;
-                                if(!(heliBank>=tQuaternion)) heliBank+=(tQuaternion-heliBank)*deltaTime;
+                                if(!(heliBank<=targetBank)) heliBank-=(heliBank-targetBank)*deltaTime;
+                                if(!(heliBank>=targetBank)) heliBank+=(targetBank-heliBank)*deltaTime;
                                 // check fixed values //
                                 if(!(heliPitch<=10)) heliPitch = 10;
                                 if(!(heliPitch>=0)) heliPitch = 0;
@@ -554,11 +554,11 @@ public class AircraftControl : MonoBehaviour
     }
 
     // RANDOM CHOISE FOR COLLAPSE //
-    private int randomCollapse(object maxCollapse)
+    private int randomCollapse(int maxCollapse)
     {
         int retValue = 1;
         int rnd = Random.Range(0,1200);
-        if(object.Equals(maxCollapse, 2))
+        if(maxCollapse == 2)
         {
             if(rnd>600) retValue = 2;
         }
@@ -888,8 +888,7 @@ public class AircraftControl : MonoBehaviour
         float sign = Mathf.Sign(Vector3.Dot(Vector3.up, Vector3.Cross(src-dst, Vector3.forward)));
         float result = sign*-angle;
         if(result<0) result+=360;
-        Vector3 rPosition = new Vector3(0, result, 0);
-        return rPosition;
+        return new Vector3(0, result, 0);
     }
 
     // Create new position by angle data //
@@ -966,18 +965,18 @@ public class AircraftControl : MonoBehaviour
         Transform tempPoint = transform.FindChild("Sparks");
         if(tempPoint!=null)
         {
-            GameObject plotPoint1 = tempPoint.transform.FindChild("Sparks").gameObject;
-            GameObject plotPoint2 = tempPoint.transform.FindChild("Smoke").gameObject;
-            Component[] transforms1 = plotPoint1.gameObject.GetComponentsInChildren(typeof(Transform));
-            Component[] transforms2 = plotPoint2.gameObject.GetComponentsInChildren(typeof(Transform));
+            GameObject sparksRoot = tempPoint.transform.FindChild("Sparks").gameObject;
+            GameObject smokeRoot = tempPoint.transform.FindChild("Smoke").gameObject;
+            Component[] transforms1 = sparksRoot.gameObject.GetComponentsInChildren(typeof(Transform));
+            Component[] transforms2 = smokeRoot.gameObject.GetComponentsInChildren(typeof(Transform));
             if(transforms1.Length==transforms2.Length)
             {
                 for(int t=0;t<transforms1.Length;t++)
                 {
-                    ParticleSystem tSpark = transforms1[t].gameObject.GetComponent<ParticleSystem>();
-                    ParticleSystem tSmoke = transforms2[t].gameObject.GetComponent<ParticleSystem>();
-                    if(tSpark!=null) this.tSpark.Add(tSpark);
-                    if(tSmoke!=null) tSparkSmoke.Add(tSmoke);
+                    ParticleSystem spark = transforms1[t].gameObject.GetComponent<ParticleSystem>();
+                    ParticleSystem sparkSmoke = transforms2[t].gameObject.GetComponent<ParticleSystem>();
+                    if(spark!=null) tSpark.Add(spark);
+                    if(sparkSmoke!=null) tSparkSmoke.Add(sparkSmoke);
                 }
             }
         }
@@ -1130,9 +1129,9 @@ public class AircraftControl : MonoBehaviour
             Transform stairTruck = pTracks.gameObject.transform.FindChild("Stair");
             Transform busStaff1 = pTracks.gameObject.transform.FindChild("Bus1");
             Transform busStaff2 = pTracks.gameObject.transform.FindChild("Bus2");
-            Transform trackStaff = pTracks.gameObject.transform.FindChild("Tug");
+            Transform tugTruck = pTracks.gameObject.transform.FindChild("Tug");
             Transform supervisorCar = pTracks.gameObject.transform.FindChild("Supervisor");
-            Transform powerCart = pTracks.gameObject.transform.FindChild("CargoTruck");
+            Transform cargoTruck = pTracks.gameObject.transform.FindChild("CargoTruck");
             Transform staffVan1 = pTracks.gameObject.transform.FindChild("Van1");
             Transform staffVan2 = pTracks.gameObject.transform.FindChild("Van2");
             if(fuelTruck!=null) staff[0] = fuelTruck.GetComponent<AircraftStaff>();
@@ -1142,9 +1141,9 @@ public class AircraftControl : MonoBehaviour
             if(stairTruck!=null) staff[4] = stairTruck.GetComponent<AircraftStaff>();
             if(busStaff1!=null) staff[5] = busStaff1.GetComponent<AircraftStaff>();
             if(busStaff2!=null) staff[6] = busStaff2.GetComponent<AircraftStaff>();
-            if(trackStaff!=null) staff[7] = trackStaff.GetComponent<AircraftStaff>();
+            if(tugTruck!=null) staff[7] = tugTruck.GetComponent<AircraftStaff>();
             if(supervisorCar!=null) staff[8] = supervisorCar.GetComponent<AircraftStaff>();
-            if(powerCart!=null) staff[9] = powerCart.GetComponent<AircraftStaff>();
+            if(cargoTruck!=null) staff[9] = cargoTruck.GetComponent<AircraftStaff>();
             if(staffVan1!=null) staff[10] = staffVan1.GetComponent<AircraftStaff>();
             if(staffVan2!=null) staff[11] = staffVan2.GetComponent<AircraftStaff>();
         }

@@ -217,8 +217,7 @@ public class CargoControl : MonoBehaviour
 	private void AddCart()
 	{
 		KillCart();
-		int num = (!(currentTime < midTime)) ? direction : 0;
-		direction = num;
+		direction = (!(currentTime < midTime)) ? direction : 0;
 		tractorObj = ResourceData.objectLoad(tractorPath);
 		cartObj = ResourceData.objectLoad(wagonPath);
 		tractorControl = (CarControl)tractorObj.GetComponent("CarControl");
@@ -308,7 +307,7 @@ public class CargoControl : MonoBehaviour
 	{
 		Vector3 result = new Vector3(p0.x, p0.y, p0.z);
 		double r = t;
-		double num = (double)calcAng(p0, p1);
+		double num = calcAng(p0, p1);
 		result.x = (float)(p0.x + System.Math.Cos((num - 90) * 0.017453292519943295) * r);
 		result.z = (float)(p0.z - System.Math.Sin((num - 90) * 0.017453292519943295) * r);
 		return result;

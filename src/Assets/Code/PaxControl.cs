@@ -33,20 +33,20 @@ public class PaxControl : MonoBehaviour
 		if ((MainVars.graphicsQuality > 0) && (RuntimeServices.EqualityOperator(paxObj, null)))
 		{
 			{
-				int _switch1 = MainVars.graphicsQuality;
-				if (_switch1 == 1)
+				int quality = MainVars.graphicsQuality;
+				if (quality == 1)
 					{
 						paxObj = new GameObject[1];
 						clothMaterial = new Renderer[1];
 						paxControl = new PeopleControl[1];
 					}
-				else if (_switch1 == 2)
+				else if (quality == 2)
 					{
 						paxObj = new GameObject[6];
 						clothMaterial = new Renderer[6];
 						paxControl = new PeopleControl[6];
 					}
-				else if (_switch1 == 3)
+				else if (quality == 3)
 					{
 						paxObj = new GameObject[8];
 						clothMaterial = new Renderer[8];
@@ -61,8 +61,7 @@ public class PaxControl : MonoBehaviour
 		else if (MainVars.graphicsQuality > 0)
 		{
 			{
-				int _sizeb_pax_Update1 = (int)paxObj.Length;
-				for (int i = 0; i < _sizeb_pax_Update1; i++)
+				for (int i = 0; i < paxObj.Length; i++)
 				{
 					if ((paxObj[i] != null) && (paxControl[i] != null))
 					{
@@ -112,8 +111,7 @@ public class PaxControl : MonoBehaviour
 		if (!RuntimeServices.EqualityOperator(paxObj, null))
 		{
 			{
-				int _sizepaxKill1 = (int)paxObj.Length;
-				for (int i = 0; i < _sizepaxKill1; i++)
+				for (int i = 0; i < paxObj.Length; i++)
 				{
 					if ((paxObj[i] != null) && (paxControl[i] != null))
 					{
@@ -133,9 +131,8 @@ public class PaxControl : MonoBehaviour
 			if (paxObj[paxIndex] != null)
 			{
 				{
-					int _method182_1 = 0;
-					_method182_1 = (int)clothMaterial[paxIndex].materials.Length;
-					for (int i = 0; i < _method182_1; i++)
+					int materialCount = clothMaterial[paxIndex].materials.Length;
+					for (int i = 0; i < materialCount; i++)
 					{
 						UnityEngine.Object.Destroy(clothMaterial[paxIndex].materials[i]);
 					}
@@ -157,11 +154,10 @@ public class PaxControl : MonoBehaviour
 		{
 			int clothIndex = paxList[paxListIndex];
 			int curBagType = paxType;
-			bool noUmbrella = paxType == 0;
+			bool useUmbrella = paxType == 0;
 			int bagType = 0;
 			{
-				int _sizeb_addPax1 = (int)paxObj.Length;
-				for (int pax = 0; pax < _sizeb_addPax1; pax++)
+				for (int pax = 0; pax < paxObj.Length; pax++)
 				{
 					if (paxObj[pax] == null)
 					{
@@ -220,11 +216,11 @@ public class PaxControl : MonoBehaviour
 						}
 						if (paxDirection == 0)
 						{
-							paxControl[pax].paxStart(curBagType, paxOutWaypoint, paxDrift, bagType, noUmbrella);
+							paxControl[pax].paxStart(curBagType, paxOutWaypoint, paxDrift, bagType, useUmbrella);
 						}
 						else
 						{
-							paxControl[pax].paxStart(curBagType, paxInWaypoint, paxDrift, bagType, noUmbrella);
+							paxControl[pax].paxStart(curBagType, paxInWaypoint, paxDrift, bagType, useUmbrella);
 						}
 						paxListIndex += 1;
 						if (paxListIndex >= paxList.Count)

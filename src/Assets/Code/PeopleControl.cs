@@ -142,8 +142,7 @@ public class PeopleControl : MonoBehaviour
 		moveControl = (Animator)charObject.transform.GetComponent("Animator");
 		if ((moveControl != null))
 		{
-			int _switch102 = controlType;
-			if (_switch102 == 0)
+			if (controlType == 0)
 				{
 					if (MainVars.isRaining && useUmbrella)
 					{
@@ -154,7 +153,7 @@ public class PeopleControl : MonoBehaviour
 						moveControl.SetTrigger("onStairs");
 					}
 				}
-			else if (_switch102 == 1)
+			else if (controlType == 1)
 				{
 					if (MainVars.isRaining && useUmbrella)
 					{

@@ -39,9 +39,7 @@ public class PercentBar : MonoBehaviour
 
 	void setValue()
 	{
-		float new_value1 = currentValue1;
-		float new_value2 = currentValue2;
-		setValue(new_value1, new_value2);
+		setValue(currentValue1, currentValue2);
 	}
 
 	public virtual void setValue(float newValue1, float newValue2, float newMax)

@@ -26,23 +26,22 @@ public class RoadControl : MonoBehaviour
 	{
 		int qualityLevel = MainVars.graphicsQuality + 1;
 		{
-			int _switch5 = qualityLevel;
-			if (_switch5 == 0)
+			if (qualityLevel == 0)
 				{
 					maxCars = 0 * trackPoints.Length;
 					carTime = 20f;
 				}
-			else if (_switch5 == 1)
+			else if (qualityLevel == 1)
 				{
 					maxCars = 10 * trackPoints.Length;
 					carTime = 6f;
 				}
-			else if (_switch5 == 2)
+			else if (qualityLevel == 2)
 				{
 					maxCars = 20 * trackPoints.Length;
 					carTime = 3f;
 				}
-			else if (_switch5 == 3)
+			else if (qualityLevel == 3)
 				{
 					maxCars = 30 * trackPoints.Length;
 					carTime = 1.5f;

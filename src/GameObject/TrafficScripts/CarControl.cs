@@ -295,7 +295,7 @@ public class CarControl : MonoBehaviour
                                     }
 
                                     //Do wagons
-                                    calcWagons(deltaTime, (float)objPos.speed);
+                                    calcWagons(deltaTime, objPos.speed);
 
                                 }
                             }
@@ -753,7 +753,7 @@ public class CarControl : MonoBehaviour
 
     private void getWater()
     {
-        Transform tmpObject = masterObject.transform.transform.FindChild("Water");
+        Transform tmpObject = masterObject.transform.FindChild("Water");
         if (tmpObject)
         {
             waterJet = tmpObject.gameObject.GetComponent<ParticleSystem>();
@@ -787,7 +787,7 @@ public class CarControl : MonoBehaviour
 
     private void getDoors()
     {
-        Transform tmpObject = masterObject.transform.transform.FindChild("Doors");
+        Transform tmpObject = masterObject.transform.FindChild("Doors");
         if (tmpObject != null)
         {
             doorControl = (Animator)tmpObject.gameObject.transform.GetComponent("Animator");
@@ -796,7 +796,7 @@ public class CarControl : MonoBehaviour
 
     private void getLift()
     {
-        Transform tmpObject = masterObject.transform.transform.FindChild("Lift");
+        Transform tmpObject = masterObject.transform.FindChild("Lift");
         if (tmpObject != null)
         {
             liftBox = (Animator)tmpObject.gameObject.transform.GetComponent("Animator");
@@ -807,7 +807,7 @@ public class CarControl : MonoBehaviour
     {
         Component[] objectList = null;
 
-        Transform tmpObject = masterObject.transform.transform.FindChild("GearControl");
+        Transform tmpObject = masterObject.transform.FindChild("GearControl");
         gearObject.Clear();
 
         if (tmpObject != null)

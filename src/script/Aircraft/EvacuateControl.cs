@@ -18,7 +18,6 @@ public class EvacuateControl : MonoBehaviour
 	{
 		if (!killMe && !MainVars.GamePaused && isInit && trackIndex < 3)
 		{
-			float tDelta = Time.deltaTime;
 			trackSub += Time.deltaTime * trackSpeed;
 			if (trackSub > 1)
 			{

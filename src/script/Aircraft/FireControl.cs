@@ -85,7 +85,7 @@ public class FireControl : MonoBehaviour
 		for (int i = 0; i < fireObjects.Count; i++)
 		{
 			if (fireObjects[i] != (null)) Destroy(fireObjects[i]);
-			fireObjects[i] = ((GameObject) null);
+			fireObjects[i] = null;
 		}
 		fireObjects.Clear();
 	}
