@@ -99,7 +99,7 @@ public virtual string  readPrefixString()
         string tempStr = String.Empty;
         if (isOk){
         	byte bLength=readUnsignedByte();
-        	tempStr=readFixedString((int)bLength);
+        	tempStr=readFixedString(bLength);
         	}
         return tempStr;
 
@@ -109,7 +109,7 @@ public virtual string  readEncryptString()
         string tempStr = String.Empty;
         if (isOk){
         byte bLength=readUnsignedByte();
-        tempStr=decryptString(readFixedString((int)bLength));
+        tempStr=decryptString(readFixedString(bLength));
         
         	}
         return tempStr;
@@ -282,9 +282,9 @@ public virtual bool  fileOk()
         int iCurrChar = 0;
         for (int i = 0; i < tString.Length; i++)
         {
-            int tChar = (int.Parse(Key.Substring(iCurrChar, 1)));
-            int tInt = (int)(tString[i]);
-            tInt += tChar;
+            int keyDigit = (int.Parse(Key.Substring(iCurrChar, 1)));
+            int tInt = tString[i];
+            tInt += keyDigit;
             if (tInt >= 256)
                 tInt -= 256;
             tempStr += char.ToString((char)tInt);
@@ -301,9 +301,9 @@ private string decryptString( string tString  )
         int iCurrChar = 0;
         for (int i = 0; i < tString.Length; i++)
         {
-            int tChar = (int.Parse(Key.Substring(iCurrChar, 1)));
-            int tInt = (int)(tString[i]);
-            tInt -= tChar;
+            int keyDigit = (int.Parse(Key.Substring(iCurrChar, 1)));
+            int tInt = tString[i];
+            tInt -= keyDigit;
             if (tInt < 0)
                 tInt += 256;
             tempStr += char.ToString((char)tInt);

@@ -127,7 +127,7 @@ public static void readVars() {
   
   }
   
-  float storeTime = 0;
+  float savedCash = 0;
   int loadCompilation = 0;
       
   String fl = "1A20D0C8D1EF000";
@@ -176,11 +176,11 @@ public static void readVars() {
         CurrentAirport = SavedAirport;
         
         if (loadCompilation >= 2) {        
-          storeTime = f.readDWord();          
+          savedCash = f.readDWord();          
           int bstmp = f.readWord();          
           String lastproducts = f.readFixedString(bstmp);    
 
-          if (isCorrupted) storeTime = 0;
+          if (isCorrupted) savedCash = 0;
   
           ////////////////////////////////////
           ////////////////////////////////////
@@ -189,7 +189,7 @@ public static void readVars() {
           
           if (loadCompilation != compilation) {
             if (StoreManager.getCash() == 0) 
-            StoreManager.giveItem("currency_coins", storeTime); 
+            StoreManager.giveItem("currency_coins", savedCash); 
             
             readStringData(lastproducts);
           }
@@ -308,12 +308,12 @@ public static void readVars() {
           ////////////////////////////////////
           ////////////////////////////////////
 
-          if (ZPlayerPrefs.HasKey("UATC.setup.score")) storeTime = ZPlayerPrefs.GetFloat("UATC.setup.score");          
+          if (ZPlayerPrefs.HasKey("UATC.setup.score")) savedCash = ZPlayerPrefs.GetFloat("UATC.setup.score");          
  
           ////////////////////////////////////
 
           if (StoreManager.getCash() == 0) 
-          StoreManager.giveItem("currency_coins", storeTime); 
+          StoreManager.giveItem("currency_coins", savedCash); 
           
           if (PlayerPrefs.HasKey("UATC.code")) readStringData(PlayerPrefs.GetString("UATC.code"));
   
@@ -436,9 +436,7 @@ private static String setStringData() {
 
 /////////////////////////////////////////  
 
-  String trgStr = encryptString(Str);
-
-  return trgStr;
+  return encryptString(Str);
 }
 
 private static void readStringData(String tData) {
@@ -663,19 +661,19 @@ public static bool unlockAchievement(String achID) {
 }
 
 public static bool setAchievementValue(String achID, float newValue) {
-  bool requsetToken = false;
+  bool reported = false;
     
   if (Social.localUser.authenticated && AchievementList != null) 
     for (var A=0; A<AchievementList.Length; A++) 
     if (AchievementList[A].id == achID) {
       if (!AchievementList[A].completed && AchievementList[A].percentCompleted < newValue) {
         Social.ReportProgress(achID, newValue, null);
-        requsetToken = true;
+        reported = true;
       }
       break;
     }
   
-  return requsetToken;
+  return reported;
 }
 
 private static void GC_AchievementsLoaded(IAchievement[] cache)
@@ -752,7 +750,7 @@ if (useCloud && cloudBuffer) {
 }
 
 public static void saveScore() {
-if (useCloud) Social.ReportScore((long)AirportData[CurrentAirport].TotalAircraft, GC_Leaderboards[CurrentAirport], GC_SaveScoreCallback);   
+if (useCloud) Social.ReportScore(AirportData[CurrentAirport].TotalAircraft, GC_Leaderboards[CurrentAirport], GC_SaveScoreCallback);   
 }
 
 private static void GC_LoginCallback(bool success) {
@@ -788,7 +786,7 @@ private static void GC_SavedDataCallback(SavedGameRequestStatus status, ISavedGa
      
      if (status == SavedGameRequestStatus.Success) {
 
-        var now = TimeSpan.FromSeconds(100);
+        var playedTime = TimeSpan.FromSeconds(100);
         
         var convertData = "UAT1" + setStringData() + "UAT1";
       
@@ -798,7 +796,7 @@ private static void GC_SavedDataCallback(SavedGameRequestStatus status, ISavedGa
         SavedGameMetadataUpdate.Builder builder = new SavedGameMetadataUpdate.Builder ();
  
         SavedGameMetadataUpdate update = builder
-        .WithUpdatedPlayedTime(now)          
+        .WithUpdatedPlayedTime(playedTime)          
         .WithUpdatedDescription("Example Games")          
         .Build();
         

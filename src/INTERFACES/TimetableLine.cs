@@ -100,7 +100,7 @@ public class TimetableField {
 
 	public virtual void OpenGate(float currentTime){
 		GateTime = UnityEngine.Random.Range(900, 1200);
-		DepartureTime = currentTime + ((float)GateTime * 0.5f);
+		DepartureTime = currentTime + (GateTime * 0.5f);
 		TakeoffTime = DepartureTime + (PreviousTime * 2);
 		Status = 3;
 	}

@@ -84,7 +84,7 @@ public class ZPlayerPrefs : MonoBehaviour {
 		if(useSecure){
 			for(int i = 0; i < tString.Length; i++){
 				curKChar = int.Parse(curKey.Substring(curPos, 1));
-				tChar = (int)tString[i];
+				tChar = tString[i];
 				tChar += curKChar;
 				if(tChar >= 256) tChar -= 256;
 				ret += (char)tChar;
@@ -109,7 +109,7 @@ public class ZPlayerPrefs : MonoBehaviour {
 		if(useSecure){
 			for(int i = 0; i < tString.Length; i++){
 				curKChar = int.Parse(curKey.Substring(curPos, 1));
-				tChar = (int)tString[i];
+				tChar = tString[i];
 				tChar -= curKChar;
 				if(tChar < 0) tChar += 256;
 				ret += (char)tChar;

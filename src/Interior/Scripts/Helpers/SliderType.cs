@@ -130,9 +130,9 @@ public class SliderType : MonoBehaviour
                     sliderTransform = sliderObject.transform.FindChild("Part1").transform;
                     sAngle = sliderTransform.localEulerAngles.z;
 
-                    targetPoint = ((Component) sliderObject.transform.FindChild("Part1").transform.FindChild("Part2")
+                    targetPoint = sliderObject.transform.FindChild("Part1").transform.FindChild("Part2")
                         .transform.FindChild("Part3")
-                        .transform.FindChild("EndPoint")).gameObject;
+                        .transform.FindChild("EndPoint").gameObject;
 
                     airAudio = sliderObject.GetComponent<AudioSource>();
                     var sliderAnim = sliderObject.GetComponent<Animator>();
@@ -207,8 +207,8 @@ public class SliderType : MonoBehaviour
         {
             peopleList.Add(ResourceData.objectLoad("Characters/EvacuateMale", transform));
 
-            clothMaterial.Add(((Component) peopleList[j].transform.FindChild("Object").transform
-                .FindChild("H_DDS_CrowdRes")).gameObject.GetComponent<Renderer>());
+            clothMaterial.Add(peopleList[j].transform.FindChild("Object").transform
+                .FindChild("H_DDS_CrowdRes").gameObject.GetComponent<Renderer>());
 
             clothMaterial[j].materials[0].SetTextureOffset("_MainTex", ResourceData.getPeopleCloth());
         }
@@ -216,13 +216,13 @@ public class SliderType : MonoBehaviour
         {
             peopleList.Add(ResourceData.objectLoad("Characters/EvacuateFemale", transform));
 
-            clothMaterial.Add(((Component) peopleList[j].transform.FindChild("Object").transform
-                .FindChild("H_DDS_CrowdRes")).gameObject.GetComponent<Renderer>());
+            clothMaterial.Add(peopleList[j].transform.FindChild("Object").transform
+                .FindChild("H_DDS_CrowdRes").gameObject.GetComponent<Renderer>());
 
             clothMaterial[j].materials[0].SetTextureOffset("_MainTex", ResourceData.getPeopleCloth());
         }
 
-        var tmpControl = ((Component) peopleList[j].transform).GetComponent<EvacuateControl>();
+        var tmpControl = peopleList[j].transform.GetComponent<EvacuateControl>();
         tmpControl.paxStart(0, startPoint, targetPoint.transform.position, tRelPosition);
     }
 
