@@ -62,7 +62,7 @@ public class CreateBuildings : MonoBehaviour
 							num5 = num3 + (UnityEngine.Random.Range((float)0, randomicZ * 2) - randomicZ);
 							break;
 						}
-						for (int j = 0; j < Extensions.get_length((Array)excludeArea) - 1; j++)
+						for (int j = 0; j < Extensions.get_length(excludeArea) - 1; j++)
 						{
 							if (!(num4 < excludeArea[j].x) && !(num4 > excludeArea[j + 1].x) && !(num5 < excludeArea[j].y) && !(num5 > excludeArea[j + 1].y))
 							{
@@ -70,7 +70,7 @@ public class CreateBuildings : MonoBehaviour
 								break;
 							}
 						}
-						for (int k = 0; k < Extensions.get_length((Array)limitedArea) - 1; k++)
+						for (int k = 0; k < Extensions.get_length(limitedArea) - 1; k++)
 						{
 							if (!(num4 < limitedArea[k].x) && !(num4 > limitedArea[k + 1].x) && !(num5 < limitedArea[k].y) && !(num5 > limitedArea[k + 1].y))
 							{
@@ -80,12 +80,12 @@ public class CreateBuildings : MonoBehaviour
 						}
 						if (flag)
 						{
-							int num7 = UnityEngine.Random.Range(0, Extensions.get_length((Array)objectList));
+							int num7 = UnityEngine.Random.Range(0, Extensions.get_length(objectList));
 							if (flag2)
 							{
-								if (Extensions.get_length((Array)limitedObjects) > 0)
+								if (Extensions.get_length(limitedObjects) > 0)
 								{
-									num7 = UnityEngine.Random.Range(0, Extensions.get_length((Array)limitedObjects));
+									num7 = UnityEngine.Random.Range(0, Extensions.get_length(limitedObjects));
 								}
 								else
 								{
@@ -98,11 +98,11 @@ public class CreateBuildings : MonoBehaviour
 								GameObject gameObject = null;
 								if (flag2)
 								{
-									gameObject = (GameObject)UnityEngine.Object.Instantiate(limitedObjects[num7], highParent);
+									gameObject = UnityEngine.Object.Instantiate(limitedObjects[num7], highParent);
 								}
 								else
 								{
-									gameObject = (GameObject)UnityEngine.Object.Instantiate(objectList[num7], highParent);
+									gameObject = UnityEngine.Object.Instantiate(objectList[num7], highParent);
 								}
 								gameObject.transform.name = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(objectName, " ("), num.ToString("0")), ")");
 								gameObject.transform.position = new Vector3(num4, transform.position.y, num5);

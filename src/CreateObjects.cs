@@ -43,9 +43,9 @@ public class CreateObjects : MonoBehaviour
 					float num5 = num3 + (UnityEngine.Random.Range((float)0, objectRandomDistance * 2) - objectRandomDistance);
 					if (num4 < minEmptyX || num4 > maxEmptyX || num5 < minEmptyZ || num5 > maxEmptyZ)
 					{
-						int num6 = UnityEngine.Random.Range(0, Extensions.get_length((Array)objectList));
+						int num6 = UnityEngine.Random.Range(0, Extensions.get_length(objectList));
 						Vector3 position = new Vector3(num4, 0, num5);
-						GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(objectList[num6], transform);
+						GameObject gameObject = UnityEngine.Object.Instantiate(objectList[num6], transform);
 						position.y = UnityEngine.Terrain.activeTerrain.SampleHeight(position);
 						gameObject.transform.name = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(objectName, " ("), num.ToString("0")), ")");
 						gameObject.transform.position = position;

@@ -94,7 +94,7 @@ public class DayControl : MonoBehaviour
 				lightRefresh = lightInterval;
 				setDayLight();
 			}
-			if ((double)fogginess != (double)targetFog)
+			if (fogginess != targetFog)
 			{
 				if (targetFog > fogginess)
 				{
@@ -114,7 +114,7 @@ public class DayControl : MonoBehaviour
 				}
 				dayManager.Atmosphere.Fogginess = fogginess;
 			}
-			if ((double)coverage != (double)targetCloud)
+			if (coverage != targetCloud)
 			{
 				if (targetCloud > coverage)
 				{
@@ -134,7 +134,7 @@ public class DayControl : MonoBehaviour
 				}
 				dayManager.Clouds.Coverage = coverage;
 			}
-			if ((double)fogDensity != (double)targetFogDens)
+			if (fogDensity != targetFogDens)
 			{
 				if (targetFogDens > fogDensity)
 				{
@@ -209,7 +209,7 @@ public class DayControl : MonoBehaviour
 		RenderSettings.fogDensity = 0f;
 		if (!RuntimeServices.EqualityOperator(materials, null))
 		{
-			for (int i = 0; i < Extensions.get_length((Array)materials); i++)
+			for (int i = 0; i < Extensions.get_length(materials); i++)
 			{
 				materials[i].matObject.SetTexture("_LightMap", null);
 			}
@@ -309,7 +309,7 @@ public class DayControl : MonoBehaviour
 			{
 				string text = String.Empty;
 				Texture texture = null;
-				for (int k = 0; k < Extensions.get_length((Array)materials); k++)
+				for (int k = 0; k < Extensions.get_length(materials); k++)
 				{
 					if (text != materials[k].lightMapPath)
 					{
@@ -335,7 +335,7 @@ public class DayControl : MonoBehaviour
 		}
 		if (!RuntimeServices.EqualityOperator(materials, null))
 		{
-			for (int k = 0; k < Extensions.get_length((Array)materials); k++)
+			for (int k = 0; k < Extensions.get_length(materials); k++)
 			{
 				materials[k].matObject.SetTexture("_LightMap", null);
 			}

@@ -29,16 +29,15 @@ public class Monitor3Engine : MonoBehaviour
 
 	public virtual void dataAdd(string fCode, string fModel, string fIcon, int fStatus, bool fApp, string fText, bool fTime)
 	{
-		Monitor3Engine monitor3Engine = this;
 		dataList.Add(UnityEngine.Object.Instantiate(dataField));
 		dataList[dataList.Count - 1].transform.position = new Vector3(-3200f, -3000f + currentLine, 0f);
 		dataList[dataList.Count - 1].SetActive(true);
 		currentLine -= 0.12f;
-		monitor3Engine.setName(dataList.Count - 1, fCode);
+		setName(dataList.Count - 1, fCode);
 		setModel(dataList.Count - 1, fModel);
-		monitor3Engine.setCompany(dataList.Count - 1, fIcon);
-		monitor3Engine.setFlightStatus(dataList.Count - 1, fTime);
-		monitor3Engine.setFlightFlag(dataList.Count - 1, fStatus, fApp, fText);
+		setCompany(dataList.Count - 1, fIcon);
+		setFlightStatus(dataList.Count - 1, fTime);
+		setFlightFlag(dataList.Count - 1, fStatus, fApp, fText);
 	}
 
 	private void setName(int index, string Name)
