@@ -23,13 +23,13 @@ public class MenuLabel : MonoBehaviour
 			string text = string.Empty;
 			for (int i = 0; i < textObject.Length; i++)
 			{
-				if (((Array)labelText).Length == 3)
+				if (labelText.Length == 3)
 				{
 					text = MainVars.correctString(labelText[0], labelText[1], labelText[2]);
 				}
 				else
 				{
-					text = labelText[0] as string;
+					text = labelText[0];
 				}
 				textObject[i].text = text.Replace("<lf>", "\n");
 			}
@@ -71,7 +71,7 @@ public class MenuLabel : MonoBehaviour
 	{
 		if (!RuntimeServices.EqualityOperator(textObject, null) && !RuntimeServices.EqualityOperator(labelText, null))
 		{
-			if (((Array)labelText).Length == 1)
+			if (labelText.Length == 1)
 			{
 				for (int i = 0; i < textObject.Length; i++)
 				{

@@ -16,9 +16,9 @@ public class TryAgainWindow : MonoBehaviour {
 		if (MainVars.started) windowObject = transform.FindChild("Window").gameObject;
 	}
 
-	public virtual void SetControl(Boo.Lang.ICallable ctrFunction, Boo.Lang.ICallable tFunc1, Boo.Lang.ICallable tFunc2) {
-		resumeFunc = tFunc1;
-		reloadFunc = tFunc2;
+	public virtual void SetControl(Boo.Lang.ICallable ctrFunction, Boo.Lang.ICallable resumeFunction, Boo.Lang.ICallable reloadFunction) {
+		resumeFunc = resumeFunction;
+		reloadFunc = reloadFunction;
 		controlFunction = ctrFunction;
 	}
 

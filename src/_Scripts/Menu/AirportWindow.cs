@@ -39,7 +39,7 @@ public class AirportWindow : MonoBehaviour
         {
 
             windowObject = transform.FindChild("Window").gameObject;
-            purchaseSound = (AudioSource)this.GetComponent<AudioSource>();
+            purchaseSound = this.GetComponent<AudioSource>();
         }
     }
 

@@ -6,11 +6,11 @@ public class FadeControl : MonoBehaviour {
     private ICallable inFunction;
     private ICallable outFunction;
 
-    Animator fadeControl;
+    Animator fadeAnimator;
 
     public virtual void SetControl (ICallable inFunc, ICallable outFunc)
     {
-        fadeControl = transform.GetComponent<Animator>();
+        fadeAnimator = transform.GetComponent<Animator>();
         inFunction = inFunc;
         outFunction = outFunc;
     }
@@ -18,13 +18,13 @@ public class FadeControl : MonoBehaviour {
     public virtual void fadeIn ()
     {
         MainVars.InputLocked = true;
-        fadeControl.SetTrigger("FadeIn");
+        fadeAnimator.SetTrigger("FadeIn");
     }
 
     public virtual void fadeOut ()
     {
         MainVars.InputLocked = true;
-		fadeControl.SetTrigger("FadeOut");
+		fadeAnimator.SetTrigger("FadeOut");
     }
 
     public virtual void endFadeIn ()

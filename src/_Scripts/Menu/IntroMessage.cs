@@ -21,11 +21,11 @@ public class IntroMessage : MonoBehaviour {
         MainVars.GamePaused = false;
         QualitySettings.anisotropicFiltering = AnisotropicFiltering.Enable;
         Application.targetFrameRate = 30;
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         Resources.UnloadUnusedAssets();
         Time.timeScale = 1f;
 
-        clickSnd = ((AudioSource)transform.GetComponent<AudioSource>());
+        clickSnd = transform.GetComponent<AudioSource>();
         fadeControl.SetControl(null, new MethodCallable(nextScreen));
         loadingBar.SetControl(new MethodCallable(dataLoad));
 
@@ -49,7 +49,7 @@ public class IntroMessage : MonoBehaviour {
                     break;
             }
             Texture2D tempTexture = ResourceData.texture2DLoad(tempImage);
-            ((Image)GetComponent<Image>()).sprite = Sprite.Create(tempTexture, new Rect(0, 0, tempTexture.width, tempTexture.height), new Vector2(0.5f, 0.5f), 100);
+            GetComponent<Image>().sprite = Sprite.Create(tempTexture, new Rect(0, 0, tempTexture.width, tempTexture.height), new Vector2(0.5f, 0.5f), 100);
             InjectionDetector.StartDetection(MainVars.setCorrupted);
             fadeControl.fadeIn();
         }

@@ -29,7 +29,7 @@ public class LevelPass : MonoBehaviour {
 
     void setShield (int tIndex)
     {
-        float tVal = (float)tIndex;
+        float tVal = tIndex;
         float tSpr = Mathf.Floor(tVal / 10);
         if (tSpr > 9) tSpr = 9;
 

@@ -52,9 +52,9 @@ public class GateControl : MonoBehaviour
 
 	private bool fingerInit;
 
-	private GameObject paxObj;
+	private GameObject fingerObject;
 
-	private Animator paxAnimator;
+	private Animator fingerAnimator;
 
 	private float paxSpeed;
 
@@ -104,7 +104,7 @@ public class GateControl : MonoBehaviour
 			if (MainVars.started)
 			{
 				float deltaTime = Time.deltaTime;
-				if (fingerInit && paxAnimator != null)
+				if (fingerInit && fingerAnimator != null)
 				{
 					if (workingFunc == 0)
 					{
@@ -114,17 +114,17 @@ public class GateControl : MonoBehaviour
 							workingSec = 0f;
 							if (fingerApproaching)
 							{
-								paxAnimator.SetTrigger("Approach");
+								fingerAnimator.SetTrigger("Approach");
 							}
 							else
 							{
-								paxAnimator.SetTrigger("Idle");
+								fingerAnimator.SetTrigger("Idle");
 							}
 							workingFunc = 1;
 						}
 						else
 						{
-							paxObj.transform.position = DegreesXY(workingDir + localDir, deltaTime * 0.132f, paxObj.transform.position);
+							fingerObject.transform.position = DegreesXY(workingDir + localDir, deltaTime * 0.132f, fingerObject.transform.position);
 						}
 					}
 					else if (workingFunc == 2)
@@ -133,7 +133,7 @@ public class GateControl : MonoBehaviour
 						if (stopTime <= 0f)
 						{
 							stopTime = 0f;
-							paxAnimator.SetTrigger("Walk");
+							fingerAnimator.SetTrigger("Walk");
 							workingFunc = 3;
 						}
 					}
@@ -145,8 +145,8 @@ public class GateControl : MonoBehaviour
 							localDir = 0f;
 							workingFunc = 4;
 						}
-						paxObj.transform.eulerAngles = new Vector3(0f, workingDir + localDir);
-						paxObj.transform.position = DegreesXY(workingDir + localDir, deltaTime * 0.132f, paxObj.transform.position);
+						fingerObject.transform.eulerAngles = new Vector3(0f, workingDir + localDir);
+						fingerObject.transform.position = DegreesXY(workingDir + localDir, deltaTime * 0.132f, fingerObject.transform.position);
 					}
 					else if (workingFunc == 4)
 					{
@@ -158,7 +158,7 @@ public class GateControl : MonoBehaviour
 						}
 						else
 						{
-							paxObj.transform.position = DegreesXY(workingDir + localDir, deltaTime * 0.132f, paxObj.transform.position);
+							fingerObject.transform.position = DegreesXY(workingDir + localDir, deltaTime * 0.132f, fingerObject.transform.position);
 						}
 					}
 				}
@@ -296,19 +296,19 @@ public class GateControl : MonoBehaviour
 
 	public virtual void fingerStart()
 	{
-		if (!(paxObj != null))
+		if (!(fingerObject != null))
 		{
 			fingerApproaching = false;
-			paxObj = ResourceData.objectLoad("Characters/Finger");
-			paxAnimator = (Animator)paxObj.transform.FindChild("Object").GetComponent("Animator");
+			fingerObject = ResourceData.objectLoad("Characters/Finger");
+			fingerAnimator = (Animator)fingerObject.transform.FindChild("Object").GetComponent("Animator");
 			localDir = 180f;
-			paxObj.transform.eulerAngles = new Vector3(0f, workingDir + localDir, 0f);
+			fingerObject.transform.eulerAngles = new Vector3(0f, workingDir + localDir, 0f);
 			Vector3 position = DegreesXY(workingDir, fingerDist + 2f, transform.position);
 			position.y = groundAlt;
-			paxObj.transform.position = position;
+			fingerObject.transform.position = position;
 			workingFunc = 0;
 			workingSec = 20f;
-			paxAnimator.SetTrigger("Walk");
+			fingerAnimator.SetTrigger("Walk");
 			fingerInit = true;
 		}
 	}
@@ -319,29 +319,29 @@ public class GateControl : MonoBehaviour
 		{
 			fingerInit = false;
 			fingerApproaching = false;
-			UnityEngine.Object.Destroy(paxObj);
-			paxObj = null;
-			paxAnimator = null;
+			UnityEngine.Object.Destroy(fingerObject);
+			fingerObject = null;
+			fingerAnimator = null;
 		}
 	}
 
 	public virtual void fingerApproach()
 	{
-		if (paxAnimator != null && !fingerApproaching)
+		if (fingerAnimator != null && !fingerApproaching)
 		{
 			fingerApproaching = true;
 			if (workingFunc == 1)
 			{
-				paxAnimator.SetTrigger("Approach");
+				fingerAnimator.SetTrigger("Approach");
 			}
 		}
 	}
 
 	public virtual void fingerStop()
 	{
-		if (paxAnimator != null)
+		if (fingerAnimator != null)
 		{
-			paxAnimator.SetTrigger("Stop");
+			fingerAnimator.SetTrigger("Stop");
 			stopTime = 5f;
 			workingFunc = 2;
 		}
@@ -349,9 +349,9 @@ public class GateControl : MonoBehaviour
 
 	public virtual void fingerAbort()
 	{
-		if (paxAnimator != null)
+		if (fingerAnimator != null)
 		{
-			paxAnimator.SetTrigger("Walk");
+			fingerAnimator.SetTrigger("Walk");
 			workingFunc = 3;
 		}
 	}

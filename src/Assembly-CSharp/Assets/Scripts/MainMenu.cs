@@ -58,7 +58,7 @@ public class MainMenu : MonoBehaviour
 			QualitySettings.anisotropicFiltering = AnisotropicFiltering.Enable;
 			QualitySettings.vSyncCount = MainVars.graphicsSync;
 			Application.targetFrameRate = 30;
-			Screen.sleepTimeout = -1;
+			Screen.sleepTimeout = SleepTimeout.NeverSleep;
 			Resources.UnloadUnusedAssets();
 			AudioListener.volume = 1f;
 			AudioListener.pause = MainVars.masterVolume == 0;
@@ -76,7 +76,7 @@ public class MainMenu : MonoBehaviour
 			buttonList[3].SetControl(new MethodCallable(setupOpen));
 			buttonList[4].SetControl(new MethodCallable(purchaseOpen));
 			buttonList[5].SetControl(new MethodCallable(airportOpen));
-			cashSound = (AudioSource)transform.GetComponent<AudioSource>();
+			cashSound = transform.GetComponent<AudioSource>();
 		}
 		else
 		{
@@ -86,7 +86,6 @@ public class MainMenu : MonoBehaviour
 
 	public virtual void Update()
 	{
-		MainMenu mainMenu = this;
 		if (MainVars.started)
 		{
 			if (!isInit)
@@ -94,7 +93,7 @@ public class MainMenu : MonoBehaviour
 				isInit = true;
 				wndAircraft.startUp();
 				MainVars.cloudSync();
-				mainMenu.setCoins(playSound: false);
+				setCoins(playSound: false);
 				fadeControl.fadeIn();
 				windowCheck();
 			}
@@ -116,7 +115,7 @@ public class MainMenu : MonoBehaviour
 			{
 				wndAirport.cashChange = false;
 				wndAircraft.cashChange = false;
-				mainMenu.setCoins(playSound: true);
+				setCoins(playSound: true);
 			}
 			if (MainVars.isCorrupted && !corruptedOpen)
 			{
@@ -128,8 +127,7 @@ public class MainMenu : MonoBehaviour
 
 	public virtual void nextScreen()
 	{
-		int exitFunc = exitFunction;
-		if (exitFunc == 1)
+		if (exitFunction == 1)
 		{
 			MainVars.SavedAirport = MainVars.CurrentAirport;
 			async = SceneManager.LoadSceneAsync("Airport" + MainVars.CurrentAirport.ToString("00"));
@@ -156,8 +154,7 @@ public class MainMenu : MonoBehaviour
 
 	public virtual void purchaseExit()
 	{
-		MainMenu mainMenu = this;
-		mainMenu.setCoins(playSound: true);
+		setCoins(playSound: true);
 		int func = purchaseFunc;
 		if (func == 1)
 		{

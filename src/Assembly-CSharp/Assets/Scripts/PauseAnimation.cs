@@ -25,7 +25,7 @@ public class PauseAnimation : MonoBehaviour
 		if (!isInit)
 		{
 			isInit = true;
-			thisAnimation = (Animator)transform.GetComponent<Animator>();
+			thisAnimation = transform.GetComponent<Animator>();
 		}
 		controlCount++;
 		if (controlCount > 25)

@@ -56,7 +56,7 @@ public class ConfigEngine : MonoBehaviour {
 			}
 			AudioListener.volume  = 1 ; 
 			AudioListener.pause  = (MainVars.masterVolume  == 0);
-			Screen.sleepTimeout  = (int)SleepTimeout.NeverSleep;
+			Screen.sleepTimeout  = SleepTimeout.NeverSleep;
 			Application.targetFrameRate = 24;
 			Resources.UnloadUnusedAssets();
 			thisCamera.orthographicSize = (10.65f / Screen.width ) * Screen.height;
