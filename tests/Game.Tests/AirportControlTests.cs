@@ -184,7 +184,7 @@ public partial class AirportControlTests : GameTest
 
     AircraftControl Arrival() { Until(() => Planes.Any(a => a != null && a.aircraftStatus == 0), 300); return Planes.First(a => a != null && a.aircraftStatus == 0); }
 
-    Transform Row(AircraftControl a) => ctl.flightBoard.dataPos.Cast<Transform>().First(r => r.FindChild("Flight").GetComponent<Text>().text == a.flightCode);
+    Transform Row(AircraftControl a) => ctl.flightBoard.dataPos.GetChild(Field<List<AircraftControl>>("board").IndexOf(a));
 
     void Select(AircraftControl a) { Row(a).GetComponent<FlightBoardItem>().Clicked(); Engine.Frame(0.25f); }
 

@@ -273,6 +273,7 @@ public partial class AirportControlTests
         Assert.InRange(MainVars.collapseTime, 1.5f, 2.5f);
         Assert.False(Field<bool>("collapse"));
         var a = Arrival();
+        var flight = Flight(a);
         Assert.True(Field<bool>("collapse") && a.collapsed > 0);
         Until(() => a.aircraftStatus == 18, 60);
         Engine.Frame(0.25f);
@@ -307,7 +308,7 @@ public partial class AirportControlTests
         Assert.Contains("Bonus", ctl.bonusText.GetComponent<Animator>().triggers);
         Assert.InRange(StoreManager.getCash(), 270, 300);
         Assert.InRange(MainVars.collapseTime, 399, 900);
-        Assert.DoesNotContain(Field<List<TimetableField>>("timetable"), t => t.ArriveID == a.flightCode);
+        Assert.DoesNotContain(flight, Field<List<TimetableField>>("timetable"));
         TestVersion.forceCollapse = true;
         Engine.Frame(0.25f);
         Assert.True(Field<bool>("collapse"));
